@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Telretor.Application;
 using Telretor.Application.Entities;
 using Telretor.Application.Misc;
-using Telretor.Loading;
 using Telretor.Platform;
 
 namespace Telretor.Application

@@ -321,6 +321,7 @@ namespace Telretor.Application
 
         public virtual void OnLose()
         {
+            nextLevel = false;
             OnTimeFail();
 
             UpdateData();

@@ -116,7 +116,7 @@ namespace Telretor.Application
 												case Item.Type.SONG: {Ad.rewardType = RewardType.SONG;}break;
 												case Item.Type.PLATE: {Ad.rewardType = RewardType.PLATE;}break;
 											}
-                                            Ad.Show(Ad.Type.VIDEO,(state)=>
+                                            Ad.Show(Ad.Type.INCENTIVIZED,(state)=>
                                             {
                                                 if(state)
                                                 {

@@ -1,6 +1,7 @@
 using Telretor.Audio;
 using Telretor.Entities;
 using Telretor.Application.Entities;
+using Text = Telretor.Entities.Text;
 
 namespace Telretor.Application
 {

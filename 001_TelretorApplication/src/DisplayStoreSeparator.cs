@@ -1,5 +1,6 @@
 using Telretor.Application.Entities;
 using Telretor.Entities;
+using Text = Telretor.Entities.Text;
 using UnityEngine;
 
 namespace Telretor.Application

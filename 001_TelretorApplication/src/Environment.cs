@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lean.Pool;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Platform;
@@ -285,7 +284,7 @@ namespace Telretor.Application
 
                 // The medium ad shown on the revive screen is hidden again once the game screen is
                 // up.
-                controller.screens.game.Show(() => { Telretor.Platform.Ad.OnGame(null, null); Telretor.Platform.Ad.Hide(Ad.Type.Medium); });
+                controller.screens.game.Show(() => { Telretor.Platform.Ad.OnGame(null, null); Telretor.Platform.Ad.Hide(Ad.Type.SQUARE); });
                 controller.controllers.mission.OnGame();
                 controller.character.OnGame();
                 controller.generator.OnGame();
@@ -343,7 +342,7 @@ namespace Telretor.Application
 
         public virtual void OnRevive()
         {
-            controller.screens.revive.Show(() => { Telretor.Platform.Ad.Display(Ad.Type.Medium); });
+            controller.screens.revive.Show(() => { Telretor.Platform.Ad.Display(Ad.Type.SQUARE); });
             controller.controllers.mission.OnRevive();
             controller.generator.OnRevive();
             controller.control.OnRevive();
@@ -473,7 +472,7 @@ namespace Telretor.Application
                                 // revive.
                                 switch (Internet.Status())
                                 {
-                                    case Internet.Type.Offline:
+                                    case Internet.Type.OFFLINE:
 
                                         if (controller.screens.promotion.State())
                                         {

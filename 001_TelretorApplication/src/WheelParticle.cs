@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lean.Pool;
 using UnityEngine;
 using DG.Tweening;
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Telretor.Attributes;
 using Telretor.Platform;
 
 namespace Telretor.Application.Generators

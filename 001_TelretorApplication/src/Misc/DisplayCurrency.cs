@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 using Text = Telretor.Entities.Text;
 using Button = Telretor.Entities.Button;
 using Entity = Telretor.Application.Entities.Entity;

@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using DG.Tweening;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 using System;
 using Entity = Telretor.Application.Entities.Entity;
 

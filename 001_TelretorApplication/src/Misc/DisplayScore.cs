@@ -1,8 +1,6 @@
 using Telretor.Platform;
-using Telretor.Platform.Tracker;
 using Telretor.Application.Entities;
 using Telretor.Application.Popups;
-using Telretor.Application.Shop;
 using Telretor.Entities;
 using DG.Tweening;
 using UnityEngine;
@@ -111,7 +109,7 @@ public class DisplayShopElement : Telretor.Entities.Button
 
 		if (index == 0)
 		{
-			if (Ad.state == Ad.State.DISABLED)
+			if (Ad.state == Ad.State.DISABLE)
 			{
 				SetInteractions(false);
 			}
@@ -147,7 +145,7 @@ public class DisplayShopElement : Telretor.Entities.Button
 		{
 			Ad.rewardType = RewardType.NONE;
 			Ad.Show(
-				Ad.Type.REWARDED,
+				Ad.Type.INCENTIVIZED,
 				state =>
 				{
 					if (state)
@@ -271,7 +269,7 @@ public class DisplaySkinElement : Telretor.Entities.Button
 			{
 				controller.Resume();
 			},
-			controller.counter.IsPlateUnlock(controller.counter.values.plateIndex + 1) ? UnlockSkin.UnlockType.SKIN : UnlockSkin.UnlockType.SKIN_MAX
+			controller.counter.IsPlateUnlock(controller.counter.values.plateIndex + 1) ? UnlockSkin.UnlockType.UNLOCKED : UnlockSkin.UnlockType.NEXTSKIN
 		);
 	}
 

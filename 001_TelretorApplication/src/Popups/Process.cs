@@ -60,7 +60,7 @@ namespace Telretor.Application.Popups
             decoration.SetScale(1.2f);
             decoration.SetRotation(0f);
             decoration.Spawn(decoration.Sequence(decoration.Scale(0.2f,1f).SetEase(Ease.InOutSine)),decoration.Sequence(decoration.RotateBy(1f,0f,0f,-100f),decoration.Loops(LoopType.Incremental)));
-            Ad.Hide(Ad.Type.FINAL);
+            Ad.Hide(Ad.Type.BANNER);
             return false;
         }
         public override bool CustomHide()
@@ -73,7 +73,7 @@ namespace Telretor.Application.Popups
                 Destroy();
                 OnHide();
             }));
-            Ad.Display(Ad.Type.FINAL);
+            Ad.Display(Ad.Type.BANNER);
             return true;
         }
         public virtual void Show(Type type,Action<bool,string> action,int id,string link = "")
@@ -94,7 +94,7 @@ namespace Telretor.Application.Popups
                     texts.process.Create();
                     Show(delegate
                     {
-                        StartCoroutine(ResouceDownloadWithCache.instance.CoroutineLoadFromCacheOrDownload(link,id,CachingType.AUDIO_GLOBAL,delegate(float progress)
+                        StartCoroutine(ResouceDownloadWithCache.instance.CoroutineLoadFromCacheOrDownload(link,id,CachingType.AUDIO,delegate(float progress)
                         {
                             texts.process.SetData((int)(100f * progress) + "%");
                             if((int)progress == 1f)
@@ -126,10 +126,10 @@ namespace Telretor.Application.Popups
                 case Type.PROMOTION:
                     switch(Ad.state)
                     {
-                        case Ad.State.LOADABLE:
+                        case Ad.State.DISABLE:
                             action(false);
                         break;
-                        case Ad.State.LOADED:
+                        case Ad.State.ENABLE:
                             switch(Internet.Status())
                             {
                                 case Internet.Type.OFFLINE:
@@ -138,7 +138,7 @@ namespace Telretor.Application.Popups
                                 default:
                                     switch(controller.p)
                                     {
-                                        case Controller.State.RESULTS:
+                                        case Controller.State.FINISH:
                                         Show(delegate
                                         {
                                             Hide(1f,delegate

@@ -70,7 +70,7 @@ namespace Telretor.Application.Popups
             this.type = type;
             var item = controller.controllers.store.GetItemByIndex(type, index);
             Ad.rewardType = RewardType.RANDOM;
-            Ad.Show(Ad.Type.REWARDED_VIDEO, (bool state) =>
+            Ad.Show(Ad.Type.INCENTIVIZED, (bool state) =>
             {
                 if(state)
                 {

@@ -374,7 +374,7 @@ namespace Telretor.Application.Screens
 		{
 			switch(Ad.state)
 			{
-				case Ad.State.DISABLED:
+				case Ad.State.ENABLE:
 				{
 					// In any state other than DISABLED or ENABLED, the button keeps its last look
 					// and interactivity.
@@ -383,7 +383,7 @@ namespace Telretor.Application.Screens
 				}
 				break;
 				
-				case Ad.State.ENABLED:
+				case Ad.State.DISABLE:
 				{
 					buttons.ad.SetInteractions(false);
 					buttons.ad.SetColor(0.48627450f, 0.48627450f, 0.48627450f);
@@ -398,8 +398,8 @@ namespace Telretor.Application.Screens
 			{
 				// Only ENABLED and DISABLED are mapped; any other state leaves the switch as it
 				// is.
-				case Sound.State.ENABLED: buttons.sound.ChangeState(Application.Misc.Buttons.Switch.State.ENABLE, false); break;
-				case Sound.State.DISABLED: buttons.sound.ChangeState(Application.Misc.Buttons.Switch.State.DISABLE, false); break;
+				case Sound.State.ENABLE: buttons.sound.ChangeState(Application.Misc.Buttons.Switch.State.ENABLE, false); break;
+				case Sound.State.DISABLE: buttons.sound.ChangeState(Application.Misc.Buttons.Switch.State.DISABLE, false); break;
 			}
 		}
 		
@@ -407,8 +407,8 @@ namespace Telretor.Application.Screens
 		{
 			switch(Music.state)
 			{
-				case Music.State.ENABLED: buttons.music.ChangeState(Application.Misc.Buttons.Switch.State.ENABLE, false); break;
-				case Music.State.DISABLED: buttons.music.ChangeState(Application.Misc.Buttons.Switch.State.DISABLE, false); break;
+				case Music.State.ENABLE: buttons.music.ChangeState(Application.Misc.Buttons.Switch.State.ENABLE, false); break;
+				case Music.State.DISABLE: buttons.music.ChangeState(Application.Misc.Buttons.Switch.State.DISABLE, false); break;
 			}
 		}
 		

@@ -5,10 +5,11 @@ using UnityEngine;
 using Telretor.Application.Misc;
 using Telretor.Platform;
 using Telretor.Application.Screens;
-using Telretor.Application.Widgets;
 
 namespace Telretor.Application.Screens
 {
+    public enum RowItemType { ROW, SEPARATOR }
+
     public class RowItem
     {
         public RowItemType type;

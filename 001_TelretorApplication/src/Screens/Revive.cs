@@ -6,7 +6,6 @@ using Telretor.Application.Misc;
 using Telretor.Audio;
 using Telretor.Platform;
 using Telretor.Application.Screens;
-using Telretor.Application.Widgets;
 
 namespace Telretor.Application.Screens
 {
@@ -202,7 +201,7 @@ namespace Telretor.Application.Screens
 
             Ad.rewardType = RewardType.Revive;
 
-            Ad.Show(Ad.Type.Rewarded, (state) =>
+            Ad.Show(Ad.Type.INCENTIVIZED, (state) =>
             {
                 if(state)
                 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using Telretor.Application.Misc;
 using Telretor.Platform;
 using Telretor.Application.Screens;
-using Telretor.Application.Widgets;
 
 namespace Telretor.Application.Screens
 {

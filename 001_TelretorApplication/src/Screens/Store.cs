@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
 using Telretor.Application.Misc;
-using Telretor.Core;
 using Telretor.Platform;
 
 namespace Telretor.Application.Screens
@@ -56,6 +55,7 @@ namespace Telretor.Application.Screens
         {
             base.OnCreate();
             this.songIndexOld = this.controller.environment.index.song;
+            this.OnContent();
             this.OnUpdateData(false);
         }
 
@@ -350,7 +350,7 @@ namespace Telretor.Application.Screens
         public virtual void OnVideo()
         {
             Ad.rewardType = RewardType.COINS;
-            Ad.Show(Ad.Type.REWARDED, (state) =>
+            Ad.Show(Ad.Type.INCENTIVIZED, (state) =>
             {
                 if (state)
                 {

@@ -142,6 +142,16 @@ namespace Telretor.Application.Screens
             return false;
         }
 
+        protected override void Update()
+        {
+            base.Update();
+            if (this.counter.states.create)
+            {
+                int time = Storage.GetInt("wheel.time");
+                this.counter.GetComponentInChildren<Text>().SetData(Times.Decorate(Times.MinutesLeft(time)), Times.Decorate(Math.Max(0, Times.SecondsLeft(time))));
+            }
+        }
+
         public virtual void OnReset()
         {
             this.wheel.Sequence(
@@ -309,7 +319,7 @@ namespace Telretor.Application.Screens
         public virtual void OnAction2()
         {
             Platform.Ad.rewardType = Platform.RewardType.POINTS;
-            Platform.Ad.Show(Platform.Ad.Type.REWARDED, (state) => 
+            Platform.Ad.Show(Platform.Ad.Type.INCENTIVIZED, (state) => 
             {
                 if (state)
                 {

@@ -3,7 +3,7 @@ using DG.Tweening;
 
 namespace Telretor
 {
-  public class Node : Tweener
+  public partial class Node : Tweener
   {
     /// <summary>
     /// Marks a node that is created in Start without an explicit Create call.

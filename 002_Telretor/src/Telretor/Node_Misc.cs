@@ -17,6 +17,13 @@ namespace Telretor
       node.transform.SetParent(parent == null ? null : parent.transform, transform);
     }
 
+    /// <summary>
+    /// The same, for callers that name the flag decorations.
+    /// </summary>
+    public static void SetParent(Node node, Node parent, bool? decorations) {
+      SetParent(node, parent, decorations == true);
+    }
+
     public static void SetLayer(this Node node, int layer) {
       node.gameObject.layer = layer;
     }

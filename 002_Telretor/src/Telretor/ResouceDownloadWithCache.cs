@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections;
 using UnityEngine;
+using Evvezo.Utils;
 
 namespace Telretor {
 	public class ResouceDownloadWithCache : SingletonMono<ResouceDownloadWithCache> {

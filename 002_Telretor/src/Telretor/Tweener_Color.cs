@@ -11,7 +11,7 @@ namespace Telretor
     public static class Tweener_Color
     {
         // alpha is 0 - 1 // http://dotween.demigiant.com/documentation.php
-        public static Tween Fade(this Node node, double time, double fade)
+        public static Tween Fade(this Node node, double time, double fade = 1)
         {
             // The first component found wins, in this order. If none is present, nothing is
             // appended and null is returned.
@@ -55,7 +55,7 @@ namespace Telretor
         }
 
         // input is 0 - 1 // http://dotween.demigiant.com/documentation.php
-        public static Tween Color(this Node node, double time, double r, double g, double b, double a = 1)
+        public static Tween Color(this Node node, double time, double r, double g, double b = 1, double a = 1)
         {
             // Channels are 0 to 1, and alpha defaults to opaque. For example, (t, 1, 0.5, 0) gives
             // opaque orange.

@@ -27,7 +27,7 @@ namespace Telretor
             node.GetSequence().Append(node.SetTween(node.transform.DOBlendableLocalMoveBy(new Vector3((float)x, (float)y, (float)z), (float)time)));
             return node.GetTween();
         }
-        public static Tween MoveBy(this Node node, double time, double x, double y)
+        public static Tween MoveBy(this Node node, double time, double x, double y = 0)
         {
             // z offset 0 leaves depth unchanged.
             node.GetSequence().Append(node.SetTween(node.transform.DOBlendableLocalMoveBy(new Vector3((float)x, (float)y, 0), (float)time)));

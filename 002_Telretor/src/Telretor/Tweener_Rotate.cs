@@ -22,7 +22,7 @@ namespace Telretor
         }
 
         // http://dotween.demigiant.com/documentation.php
-        public static Tween RotateBy(this Node node, double time, double x, double y, double z)
+        public static Tween RotateBy(this Node node, double time, double x, double y, double z = 0)
         {
             // Adds to the local rotation on each axis, so values past 360 give extra turns. For
             // example, z = 720 spins twice.

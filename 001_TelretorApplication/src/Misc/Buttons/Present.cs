@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 using Telretor.Audio;
-using Telretor.Display;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 using Telretor.Platform;
 
 using Text = Telretor.Entities.Text;
@@ -99,7 +97,7 @@ namespace Telretor.Application.Misc.Buttons
 
                 Sequence
                 (
-                    Color(this, 0.2, 1, 1, 1, 1)
+                    Tweener_Color.Color(this, 0.2, 1, 1, 1, 1)
                 ),
 
                 Sequence

@@ -3,9 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 
-using Telretor.Display;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 
 using Button = Telretor.Entities.Button;
 

@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 using Text = Telretor.Entities.Text;
 using Button = Telretor.Entities.Button;
 
@@ -43,7 +42,7 @@ namespace Telretor.Application.Misc.Buttons
                 StopTweens();
                 Sequence
                 (
-                    Color(this, 0.1, 234.0/255.0, 164.0/255.0, 0, 1)
+                    Tweener_Color.Color(this, 0.1, 234.0/255.0, 164.0/255.0, 0, 1)
                 );
 
                 element.StopTweens();
@@ -94,7 +93,7 @@ namespace Telretor.Application.Misc.Buttons
                 StopTweens();
                 Sequence
                 (
-                    Color(this, 0.1, 124.0 / 255.0, 124.0 / 255.0, 124.0 / 255.0, 1)
+                    Tweener_Color.Color(this, 0.1, 124.0 / 255.0, 124.0 / 255.0, 124.0 / 255.0, 1)
                 );
 
                 element.StopTweens();

@@ -1,11 +1,8 @@
 using UnityEngine;
 using DG.Tweening;
 
-using Telretor.Attributes;
 using Telretor.Audio;
-using Telretor.Display;
 using Telretor.Entities;
-using Telretor.Entities.Models;
 using Telretor.Platform;
 using Button = Telretor.Entities.Button;
 

@@ -48,7 +48,7 @@ namespace Telretor.Audio
 				}
 				source.volume = (float)start;
 				Sequence sequence = DOTween.Sequence();
-				Tweener tweener = DOTween.To(delegate(float value)
+				DG.Tweening.Tweener tweener = DOTween.To(delegate(float value)
 				{
 					source.volume = value;
 				}, (float)start, (float)finish, (float)time).SetEase(Ease.InOutSine);

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Telretor;
-using Telretor.ResourceManager;
-using Telretor.UI;
 namespace Telretor.Controllers
 {
 	public class Controller : Node

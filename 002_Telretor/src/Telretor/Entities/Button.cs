@@ -8,8 +8,6 @@ using Object = UnityEngine.Object;
 using DG.Tweening;
 using Telretor;
 using Telretor.Audio;
-using Telretor.ResourceManager;
-using Telretor.UI;
 namespace Telretor.Entities
 {
 	public class Button : Node, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IEventSystemHandler
@@ -412,7 +410,7 @@ namespace Telretor.Entities
 			interactable = false;
 			OnInteractionsDisable();
 		}
-		public virtual void SetInteractions(bool interactable)
+		public virtual void SetInteractions(bool interactable = true)
 		{
 			this.interactable = interactable;
 			if (this.interactable)

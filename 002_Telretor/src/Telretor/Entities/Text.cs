@@ -1,5 +1,3 @@
-using Telretor.Entities.Components;
-using Telretor.Extensions;
 using System;
 using TMPro;
 using UnityEngine;

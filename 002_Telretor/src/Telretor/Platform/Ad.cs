@@ -545,7 +545,7 @@ namespace Telretor.Platform {
 
 		public static void Show(Ad.Type type, System.Action<bool> action = null, System.Action<bool> proccess = null) {
 			var _status = Internet.Status();
-			if (_status != Internet.Type.NONE) {
+			if (_status != Internet.Type.OFFLINE) {
 				switch (type) {
 					case Ad.Type.MEDIATIONS:
 						ShowMediations();

@@ -1,0 +1,6 @@
+namespace Telretor.Application.Entities
+{
+    public class Button : Telretor.Entities.Button
+    {
+    }
+}

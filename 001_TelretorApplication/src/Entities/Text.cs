@@ -1,0 +1,6 @@
+namespace Telretor.Application.Entities
+{
+    public class Text : Telretor.Entities.Text
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Telretor.Application.Screens
+{
+    public partial class Rent
+    {
+        [Serializable]
+        public struct Texts
+        {
+            public Entities.Text title;
+        }
+    }
+}

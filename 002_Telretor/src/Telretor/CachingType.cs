@@ -1,0 +1,10 @@
+namespace Telretor
+{
+  public enum CachingType
+  {
+    AUDIO,
+    VIDEO,
+    TEXTURE,
+    TEXTASSET
+  }
+}
