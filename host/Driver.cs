@@ -22,6 +22,14 @@ public class Driver
         this.controller = controller;
     }
 
+    // Builds the scene and runs it through its start (loading the song, bringing up the menu).
+    public static Driver Start(string data, bool offline = false, string server = null)
+    {
+        var driver = new Driver(Scene.Build(data, offline, server));
+        driver.Wait(3);
+        return driver;
+    }
+
     public void Frame() => Engine.Frame(1f / 60f);
 
     public void Wait(double seconds)
@@ -37,12 +45,11 @@ public class Driver
         return PathOf(t.parent) + "/" + t.name + (same.Count > 1 ? "[" + same.IndexOf(t) + "]" : "");
     }
 
+    // Active and not scaled away.
     static IEnumerable<T> Active<T>() where T : Component =>
-        Object.FindObjectsOfType<T>().Where(c => c && c.gameObject.activeInHierarchy);
+        Object.FindObjectsOfType<T>().Where(c => c && c.gameObject.activeInHierarchy && c.transform.lossyScale.x != 0 && c.transform.lossyScale.y != 0);
 
-    // Interactable, active and not scaled away.
-    public IEnumerable<Button> Buttons() => Active<Button>()
-        .Where(b => b.IsInteractable() && b.transform.lossyScale.x != 0 && b.transform.lossyScale.y != 0).OrderBy(b => PathOf(b.transform));
+    public IEnumerable<Button> Buttons() => Active<Button>().Where(b => b.IsInteractable()).OrderBy(b => PathOf(b.transform));
 
     public Button Find(string path)
     {
@@ -90,7 +97,7 @@ public class Driver
     // The nodes of a struct of parts (screens, popups) that are up.
     static IEnumerable<string> Up(object holder, string prefix)
     {
-        foreach (var f in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        foreach (var f in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
         {
             var v = f.GetValue(holder);
             if (v is Node n) { if (n && n.states.create && n.gameObject.activeInHierarchy) yield return prefix + f.Name; }
@@ -108,6 +115,7 @@ public class Driver
         o.AppendLine($"state: {c.state} (from {c.p}){(c.IsPause() ? " paused" : "")}");
         o.AppendLine("screens: " + string.Join(" ", Up(c.screens, "")));
         o.AppendLine("popups: " + string.Join(" ", Up(c.popups, "")));
+        o.AppendLine("notifications: " + string.Join(" ", Up(c.controllers.notifications, "")));
         var v = c.counter.values;
         o.AppendLine($"level: {v.level + 1}  progress: {v.levelProgress.progress}/{v.levelProgress.max}  score: {v.score.current}  best: {v.score.best}  currency: {v.currency}");
         var songs = c.controllers.songs;
@@ -121,11 +129,12 @@ public class Driver
         o.AppendLine($"ball: x {F(ball.x)}  y {F(ball.y)}  z {F(ball.z)}");
         var plates = c.elements.plate.GetElements().OfType<Plate>()
             .Where(p => p && p.states.create && p.transform.position.z > ball.z - 2).OrderBy(p => p.transform.position.z).Take(8).ToList();
-        if (plates.Count > 0) o.AppendLine("plates ahead:");
+        if (plates.Count > 0) o.AppendLine($"plates ahead (a drag across the whole screen moves the ball {F(c.control.GetSpace())} sideways):");
         foreach (var p in plates)
         {
             var pp = p.platePosition;
-            var things = string.Join(",", p.GetComponentsInChildren<Element>().Where(e => e != p && e.states.create).Select(e => e.tag != "Untagged" ? e.tag : e.GetType().Name));
+            var things = string.Join(" ", p.GetComponentsInChildren<Element>().Where(e => e != p && e.states.create)
+                .Select(e => (e.tag != "Untagged" ? e.tag : e.GetType().Name) + " x " + F(e.transform.position.x)));
             o.AppendLine($"  #{p.index}  x {F(p.transform.position.x)}  z {F(p.transform.position.z)}  {pp.plateType} {pp.actionType} {things}".TrimEnd());
         }
         o.AppendLine("texts:");
@@ -138,7 +147,9 @@ public class Driver
         foreach (var b in Buttons())
         {
             var item = (b as Telretor.Application.Misc.DisplayStoreElement)?.item;
-            o.AppendLine("  " + PathOf(b.transform) + (item == null ? "" : $"  ({item.type} {item.index} \"{item.name}\" {item.state} {item.category} price {item.price})"));
+            var state = b.GetType().GetField("state")?.GetValue(b);
+            o.AppendLine("  " + PathOf(b.transform) + (state == null ? "" : "  (" + state + ")")
+                + (item == null ? "" : $"  ({item.type} {item.index} \"{item.name}\" {item.state} {item.category} price {item.price} videos {item.video})"));
         }
         return o.ToString();
     }

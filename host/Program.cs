@@ -24,8 +24,7 @@ public static class Program
             }
         }
 
-        var driver = new Driver(Scene.Build(data, offline, server));
-        driver.Wait(3);
+        var driver = Driver.Start(data, offline, server);
         var input = file == null ? Console.In : File.OpenText(file);
         for (string line; (line = input.ReadLine()) != null;)
         {

@@ -16,6 +16,7 @@ using Object = UnityEngine.Object;
 using Environment = Telretor.Application.Environment;
 using Application = UnityEngine.Application;
 using UIImage = UnityEngine.UI.Image;
+using Wheel = Telretor.Application.Misc.DisplayWheel.Type;
 
 public static class Scene
 {
@@ -55,12 +56,18 @@ public static class Scene
         "CurrencyPromotion.*", "CurrencyMission.*", "CurrencyPresent.*", "UnlockIndex.*", "Finish.*", "Game.*", "Capture.*",
     };
 
+    // Nodes whose code writes to a text under them (Screens/Wheel.cs counter, Popups/UnlockRandom.cs element3).
+    static readonly Dictionary<string, (Type, string)> labelled = new Dictionary<string, (Type, string)> {
+        { "Wheel.counter", (typeof(Telretor.Entities.Text), "^1:^2") }, { "UnlockRandom.element3", (typeof(Telretor.Application.Entities.Text), "^1") },
+    };
+
     // Fields the code fills at run time: no scene object of their own.
-    static readonly HashSet<string> runtime = new HashSet<string> { "Character.currentPlate" };
+    static readonly HashSet<string> runtime = new HashSet<string> { "Character.currentPlate", "Character.collider" };
 
     // Templates of texts filled with more than one value.
     static readonly Dictionary<string, string> templates = new Dictionary<string, string> {
         { "DisplayStoreSeparator.count", "^1/^2" }, { "Present.text1", "^1:^2" }, { "Revive.complete", "^1%" },
+        { "Switch.text1", "ON" }, { "Switch.text2", "OFF" },
     };
 
     // Handlers whose button has another name.
@@ -70,7 +77,7 @@ public static class Scene
 
     // Lifecycle methods the code calls itself.
     static readonly HashSet<string> called = new HashSet<string> {
-        "OnShow", "OnHide", "OnUpdateData", "OnContent", "OnPause", "OnResume", "OnLose", "OnTimeStart", "OnGame", "OnMenu", "OnFinish",
+        "OnShow", "OnHide", "OnUpdateData", "OnContent", "OnPause", "OnResume", "OnLose", "OnTimeStart",
     };
 
     public static Controller Build(string data, bool offline = false, string server = null)
@@ -117,7 +124,7 @@ public static class Scene
     {
         for (; t != null && t.Assembly == game; t = t.BaseType)
             foreach (var f in t.GetFields(Any))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && !f.IsDefined(typeof(HideInInspector)))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsDefined(typeof(HideInInspector)))
                     yield return f;
     }
 
@@ -175,8 +182,13 @@ public static class Scene
                 n.autocreate = !(c is Telretor.Screens.Screen || c is Telretor.Popups.Popup || t.Name == "Notification"
                     || owner != null && (managed.Contains(owner + "." + name) || managed.Contains(owner + ".*")));
                 if (c is Telretor.Entities.Text text)
+                {
                     text.parameter = owner != null && templates.TryGetValue(owner + "." + name, out var p) ? p : "^1";
+                    if (!text.parameter.Contains('^') && go.GetComponent<TMP_Text>() is TMP_Text label) label.text = text.parameter;
+                }
             }
+            if (owner != null && labelled.TryGetValue(owner + "." + name, out var inner))
+                ((Telretor.Entities.Text)Make("text", inner.Item1, go, ui, depth + 1, null)).parameter = inner.Item2;
             if (depth <= 1 && t.Assembly == game) parts[t] = c;
             // Breadth first, so that the controller's parts exist before anything deeper refers to them.
             if (t.Assembly == game) pending.Enqueue(() => Fill(c, go, ui, depth + 1));
@@ -227,8 +239,12 @@ public static class Scene
         f.SetValue(button, e);
     }
 
-    static Telretor.Entities.Button NewButton(string name, GameObject parent, string owner) =>
-        (Telretor.Entities.Button)Make(name, typeof(Telretor.Entities.Button), parent, true, 3, owner);
+    static Telretor.Entities.Button NewButton(string name, GameObject parent, string owner)
+    {
+        var button = (Telretor.Entities.Button)Make(name, typeof(Telretor.Entities.Button), parent, true, 3, owner);
+        button.autocreate = true;
+        return button;
+    }
 
     static GameObject Holder(Component c) => c.transform.Find("buttons")?.gameObject ?? Child("buttons", c.gameObject, true);
 
@@ -295,13 +311,10 @@ public static class Scene
         sphere.radius = 0.5f;
         character.collider = sphere;
         character.transform.position = new Vector3(0, 3, 0);
+        controller.cameras.share.gameObject.AddComponent<Camera>();
 
-        var elements = controller.elements;
         foreach (var f in typeof(Elements).GetFields())
-        {
-            if (!(f.GetValue(elements) is Pool pool)) continue;
-            pool.prefab = Prefab(f.Name);
-        }
+            if (f.GetValue(controller.elements) is Pool pool) pool.prefab = Prefab(f.Name);
     }
 
     static Type PrefabType(string pool)
@@ -386,21 +399,14 @@ public static class Scene
         controller.generator.distance = 40;
         controller.generator.components.plate.active = true;
 
-        var env = controller.environment;
-        var holder = Child("skins", env.gameObject, false);
-        env.settings.skins = new Environment.Skin[4];
-        for (int i = 0; i < 4; i++)
+        var skins = controller.environment.settings.skins;
+        for (int i = 0; i < skins.Length; i++)
         {
-            var mesh = Child(i.ToString(), holder, false).AddComponent<MeshFilter>();
-            mesh.sharedMesh = new Mesh();
-            env.settings.skins[i] = new Environment.Skin
-            {
-                plates = 8,
-                plateUnlocks = new List<int>(),
-                effect = new[] { Color.white, new Color(1, 0.8f, 0.3f), new Color(0.4f, 0.8f, 1) },
-                colorSchemes = Enumerable.Range(0, 4).Select(s => Scheme(s / 4f)).ToArray(),
-                meshFilter = mesh,
-            };
+            skins[i].plates = 8;
+            skins[i].plateUnlocks = new List<int>();
+            skins[i].effect = new[] { Color.white, new Color(1, 0.8f, 0.3f), new Color(0.4f, 0.8f, 1) };
+            skins[i].colorSchemes = Enumerable.Range(0, 4).Select(k => Scheme(k / 4f)).ToArray();
+            skins[i].meshFilter.sharedMesh = new Mesh();
         }
 
         foreach (var social in controller.GetComponentsInChildren<Telretor.Application.Misc.Buttons.Social>(true))
@@ -409,12 +415,8 @@ public static class Scene
         var products = new[] { shop.element1, shop.element2, shop.element3, shop.element4, shop.element5 };
         for (int i = 0; i < products.Length; i++) ((Telretor.Application.Misc.DisplayShopElement)products[i]).index = i < 4 ? i : 5;
         var sectors = controller.screens.wheel.wheel.sectors;
-        var prizes = new[] { 20, -1, 50, -2, 100, 30, -1, 200 };
-        for (int i = 0; i < sectors.Length; i++)
-        {
-            sectors[i].type = prizes[i] == -1 ? Telretor.Application.Misc.DisplayWheel.Type.BALL : prizes[i] == -2 ? Telretor.Application.Misc.DisplayWheel.Type.PLATE : Telretor.Application.Misc.DisplayWheel.Type.CURRENCY;
-            sectors[i].amount = Mathf.Max(prizes[i], 0);
-        }
+        var prizes = new[] { (Wheel.CURRENCY, 20), (Wheel.BALL, 0), (Wheel.CURRENCY, 50), (Wheel.PLATE, 0), (Wheel.CURRENCY, 100), (Wheel.CURRENCY, 30), (Wheel.BALL, 0), (Wheel.CURRENCY, 200) };
+        for (int i = 0; i < sectors.Length; i++) (sectors[i].type, sectors[i].amount) = prizes[i];
         controller.shareRenderTexture = new RenderTexture(540, 960, 24);
     }
 

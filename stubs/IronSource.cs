@@ -20,14 +20,17 @@ public class IronSourceAgent
 
     public void onApplicationPause(bool isPaused) { }
 
+    public bool bannerShown;
+
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
+        bannerShown = true;
         IronSourceEvents.Raise(IronSourceEvents.onBannerAdLoadedEvent);
     }
 
-    public void displayBanner() { }
+    public void displayBanner() { bannerShown = true; }
 
-    public void hideBanner() { }
+    public void hideBanner() { bannerShown = false; }
 
     public void loadInterstitial()
     {

@@ -151,8 +151,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
-        float position;
-        bool playing, paused;
+        [System.NonSerialized] float position;
+        [System.NonSerialized] bool playing, paused;
 
         public bool isPlaying { get { return playing; } }
         public float time { get { return position; } set { position = Mathf.Max(0f, value); } }
@@ -177,8 +177,10 @@ namespace UnityEngine
     {
         MinMaxGradient startColor = new MinMaxGradient(Color.white);
         MinMaxCurve gravityModifier, startSpeed = new MinMaxCurve(5f), startLifetime = new MinMaxCurve(5f);
-        float duration = 1f, elapsed;
-        bool looping, playing, stopping;
+        float duration = 1f;
+        bool looping;
+        [System.NonSerialized] float elapsed;
+        [System.NonSerialized] bool playing, stopping;
 
         public MainModule main { get { return new MainModule(this); } }
         public bool isPlaying { get { return playing; } }

@@ -100,7 +100,7 @@ namespace UnityEngine
             Engine.components.Add(c);
         }
         // Creates the component without sending any message (Instantiate sends them once the copy is whole).
-        internal Component AddRaw(Type type)
+        internal Component AddRaw(Type type, bool require = true)
         {
             if (type == typeof(Transform)) return transform;
             if (type == typeof(RectTransform))
@@ -114,9 +114,10 @@ namespace UnityEngine
                 transform = rt;
                 return rt;
             }
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            if (require)
+                foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                    foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                        if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             return c;
@@ -412,7 +413,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
             map[src] = go;
-            foreach (Component c in src.components) map[c] = go.AddRaw(c.GetType());
+            foreach (Component c in src.components) map[c] = go.AddRaw(c.GetType(), false);
             foreach (Transform child in src.transform.children)
             {
                 Transform t = Copy(child.gameObject, map).transform;
@@ -466,8 +467,9 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Value(item, map, depth + 1));
                 return copy;
             }
-            object result = t.IsValueType ? v : (t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : v);
-            if (result != v || t.IsValueType) CopyFields(v, result, t, map, depth + 1);
+            object result = t.IsValueType ? v : t.GetConstructor(Fields & ~BindingFlags.DeclaredOnly, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            CopyFields(v, result, t, map, depth + 1);
             return result;
         }
     }
@@ -550,6 +552,8 @@ namespace UnityEngine
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             EventSystems.EventSystem.current = null;
             DG.Tweening.DOTween.KillAll(false);
+            global::IronSourceEvents.Clear();
+            global::IronSource.Agent.bannerShown = false;
         }
 
         static bool RunStarts()

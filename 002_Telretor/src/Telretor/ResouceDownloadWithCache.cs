@@ -7,16 +7,19 @@ using Evvezo.Utils;
 namespace Telretor {
 	public class ResouceDownloadWithCache : SingletonMono<ResouceDownloadWithCache> {
 
+		// string.GetHashCode changes from run to run on .NET, so the cache name uses a hash of its own.
+		private static int StableHash (string s) { int h = -2128831035; foreach (char c in s) h = (h ^ c) * 16777619; return h; }
+
 		private string GetHashString(CachingType cachingType, string s) {
 			switch (cachingType) {
 				case CachingType.AUDIO:
-					return s.GetHashCode () + ".mp3";
+					return StableHash (s) + ".mp3";
 				case CachingType.VIDEO:
-					return s.GetHashCode () + ".mp4";
+					return StableHash (s) + ".mp4";
 				case CachingType.TEXTURE:
-					return s.GetHashCode () + ".jpg";
+					return StableHash (s) + ".jpg";
 				default:
-					return s.GetHashCode () + string.Empty;
+					return StableHash (s) + string.Empty;
 			}
 		}
 
