@@ -419,6 +419,7 @@ namespace Telretor.Application
             controller.cameras.main.Pause();
             controller.character.Pause();
             controller.elements.Pause();
+            controller.controllers.songs.audioSource.Pause();
             controller.control.UpdateGame();
             controller.character.OnPause();
 
