@@ -77,7 +77,7 @@ public static class Scene
 
     // Lifecycle methods the code calls itself.
     static readonly HashSet<string> called = new HashSet<string> {
-        "OnShow", "OnHide", "OnUpdateData", "OnContent", "OnPause", "OnResume", "OnLose", "OnTimeStart",
+        "OnShow", "OnHide", "OnUpdateData", "OnContent", "OnPause", "OnResume", "OnLose", "OnTimeStart", "OnReset",
     };
 
     public static Controller Build(string data, bool offline = false, string server = null)

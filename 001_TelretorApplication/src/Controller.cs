@@ -106,6 +106,7 @@ namespace Telretor.Application
 
             Ad.Connect();
 
+            environment.UpdateIndexes();
             controllers.songs.DownloadSong(() => { popups.process.Hide(); });
 
             ChangeState(State.MENU);

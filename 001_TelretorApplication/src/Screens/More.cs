@@ -423,9 +423,9 @@ namespace Telretor.Application.Screens
 		
 		private void UpdateRate()
 		{
-			// Created only from the sixth GAME_NEW count onward (more than 5). Nothing here
+			// Created only from the sixth game started onward (more than 5). Nothing here
 			// destroys it.
-			if(TrackCounter.GetCounter(CountType.GAME_NEW) > 5)
+			if(TrackCounter.GetCounter(CountType.PlayStarted) > 5)
 			{ 
 				buttons.rate.Create(true);
 			}

@@ -148,7 +148,8 @@ namespace Telretor.Application.Screens
             if (this.counter.states.create)
             {
                 int time = Storage.GetInt("wheel.time");
-                this.counter.GetComponentInChildren<Text>().SetData(Times.Decorate(Times.MinutesLeft(time)), Times.Decorate(Math.Max(0, Times.SecondsLeft(time))));
+                if (time - Times.Now() > 0) this.counter.GetComponentInChildren<Text>().SetData(Times.Decorate(Times.MinutesLeft(time)), Times.Decorate(Math.Max(0, Times.SecondsLeft(time))));
+                else if (this.buttons.action2.IsInteractable()) OnReset();
             }
         }
 

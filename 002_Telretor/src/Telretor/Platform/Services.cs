@@ -1,7 +1,7 @@
 namespace Telretor.Platform {
 
 	/// <summary>
-	/// Leaderboards. The player is never signed in, so nothing is shown or reported.
+	/// Leaderboards. The player is never signed in and the sign-in never answers, so nothing is shown, called back or reported.
 	/// </summary>
 	public static class Services {
 
@@ -10,7 +10,6 @@ namespace Telretor.Platform {
 		}
 
 		public static void ShowLeaderboards(System.Action<bool> callback = null) {
-			if (callback != null) callback(false);
 		}
 
 		public static void UpdateLeaderboard(int board, long score) {

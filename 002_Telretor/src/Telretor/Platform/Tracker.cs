@@ -69,8 +69,7 @@ namespace Telretor.Platform {
 		LEVEL,
 		CATEGORY_SONGS,
 		UNLOCK_SONG,
-		SONG_WON,
-		GAME_NEW
+		SONG_WON
 	}
 
 	/// <summary>

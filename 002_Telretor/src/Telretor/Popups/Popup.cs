@@ -1,53 +1,10 @@
-using System;
-
 namespace Telretor.Popups
 {
   /// <summary>
-  /// A popup that fades itself in and out unless CustomShow/CustomHide animate it and return true;
-  /// those then call OnShow/OnHide themselves. OnShow runs the show action, OnHide the hide action.
+  /// A popup shows and hides as a screen does: it fades itself unless CustomShow/CustomHide animate
+  /// it, OnShow runs the show action and OnHide the hide action (hideAction).
   /// </summary>
-  public class Popup : Node
+  public class Popup : Telretor.Screens.Screen
   {
-    protected Action showAction;
-    protected Action hideAction;
-
-    public virtual void Show(Action action = null) {
-      showAction = action;
-      Create();
-      if(!CustomShow()) {
-        this.SetFade(0);
-        Sequence(this.Fade(0.3, 1), Finish(OnShow));
-      }
-    }
-
-    public virtual void Hide(Action action = null) {
-      hideAction = action;
-      if(!CustomHide()) {
-        Sequence(this.Fade(0.3, 0), Finish(delegate {
-          Destroy(true);
-          OnHide();
-        }));
-      }
-    }
-
-    public virtual bool CustomShow() {
-      return false;
-    }
-
-    public virtual bool CustomHide() {
-      return false;
-    }
-
-    public virtual void OnShow() {
-      Action action = showAction;
-      showAction = null;
-      if(action != null) action();
-    }
-
-    public virtual void OnHide() {
-      Action action = hideAction;
-      hideAction = null;
-      if(action != null) action();
-    }
   }
 }
