@@ -120,6 +120,7 @@ namespace Telretor.Application
             controller.counter.values.levelProgress.complete = false;
 
             skin.Hide();
+            displayLevelProgress.Hide();
 
             currency.Sequence(Tweener_Scale.Scale(currency,0.2d,1.0d));
         }

@@ -149,7 +149,16 @@ namespace Telretor.Application.Popups
         }
         public virtual void OnMore()
         {
-            controller.ChangeState(Controller.State.MORE,0);
+            // Leaves the game as OnMenu does; the settings' close then goes on to the menu.
+            Hide(delegate
+            {
+                controller.character.Resume();
+                controller.character.Destroy();
+                controller.screens.game.Hide(delegate
+                {
+                    controller.ChangeState(Controller.State.MORE,0);
+                });
+            });
         }
         #endregion
     }
