@@ -12,7 +12,5 @@ public static class CryptoPlayerPrefs
         return ints.TryGetValue(key, out int value) ? value : defaultValue;
     }
 
-    public static void SetInt(string key, int value) { ints[key] = value; }
-
     public static void DeleteAll() { ints.Clear(); }
 }

@@ -51,7 +51,7 @@ namespace Telretor.Application.Popups
             OnShow();
 
             texts.amount.Create();
-            texts.amount.SetText("+" + amount);
+            texts.amount.SetText(GetText());
             texts.amount.SetFade(0);
             texts.amount.SetScale(0);
             texts.amount.Spawn(texts.amount.Sequence(texts.amount.Delay(0.2), texts.amount.Scale(0.6, 1).SetEase(Ease.OutElastic, 0, 0.6f)), texts.amount.Sequence(texts.amount.Delay(0.2), texts.amount.Fade(0.6, 1).SetEase(Ease.OutElastic, 0, 0.6f)));
@@ -90,6 +90,11 @@ namespace Telretor.Application.Popups
             }));
 
             return true;
+        }
+
+        protected virtual string GetText()
+        {
+            return "+" + amount;
         }
 
         public virtual void OnClose()
