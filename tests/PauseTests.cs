@@ -15,6 +15,11 @@ public class PauseTests : GameTest
         driver.Tap("menu/buttons/start");
         driver.Wait(0.5);
         PlayTests.Steer(driver, () => controller.counter.values.levelProgress.progress == 2);
+        Pause();
+    }
+
+    void Pause()
+    {
         driver.Release();
         Assert.True(driver.Tap("game/buttons/pause"));
         Assert.True(controller.IsPause());
@@ -41,8 +46,7 @@ public class PauseTests : GameTest
         Assert.True(controller.character.transform.position.z > 4);
 
         // Restart: the level again from PREPARE; the first touch goes on playing.
-        driver.Release();
-        Assert.True(driver.Tap("game/buttons/pause"));
+        Pause();
         driver.Wait(0.7);
         Assert.True(driver.Tap("pause/buttons/restart"));
         driver.Wait(1.5);
@@ -53,8 +57,7 @@ public class PauseTests : GameTest
         Assert.Equal((State.GAME, 2), (controller.state, controller.counter.values.levelProgress.progress));
 
         // Menu: the game ends, the menu comes back without music.
-        driver.Release();
-        Assert.True(driver.Tap("game/buttons/pause"));
+        Pause();
         driver.Wait(0.7);
         Assert.True(driver.Tap("pause/buttons/menu"));
         driver.Wait(2);
