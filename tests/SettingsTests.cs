@@ -63,6 +63,8 @@ public class SettingsTests : GameTest
         Start();
         // The rate button is there after more than five games started.
         TrackCounter.UpdateCounter(CountType.PlayStarted, 6);
+        // The privacy address comes from remote config, the file in the data folder.
+        File.WriteAllText(Path.Combine(dir, "data", "remote-config"), "privacy_policy=https://example.com/privacy\n");
         More();
         string printed = Printed(() =>
         {
@@ -73,6 +75,7 @@ public class SettingsTests : GameTest
         Assert.Contains("OpenURL: https://twitter.com/", printed);
         Assert.Contains("OpenURL: https://www.instagram.com/", printed);
         Assert.Contains("OpenURL: market://details?id=com.example.", printed);
+        Assert.Contains("OpenURL: https://example.com/privacy" + System.Environment.NewLine, printed);
         Assert.Equal(6, printed.Split("OpenURL: ").Length - 1);
     }
 
