@@ -124,6 +124,8 @@ public class Driver
             var song = songs.GetCurrentLevel();
             var audio = songs.audioSource;
             o.AppendLine($"song: {song.title} (bpm {song.bpm})  {(audio.isPlaying ? "playing" : "stopped")} at {F(audio.time)} s");
+            var sounds = Object.FindObjectsOfType<AudioSource>().Where(s => s != audio && s.isPlaying).Select(s => s.name);
+            o.AppendLine("sounds playing: " + string.Join(" ", sounds));
         }
         var ball = c.character.transform.position;
         o.AppendLine($"ball: x {F(ball.x)}  y {F(ball.y)}  z {F(ball.z)}");

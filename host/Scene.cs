@@ -174,6 +174,8 @@ public static class Scene
             if (owner != null && kinds.TryGetValue(owner + "." + name, out var kind) && t.IsAssignableFrom(kind)) t = kind;
             var go = Child(name, parent, ui);
             var c = Add(go, t, ui);
+            // Missing audio: each sound effect gets a blank placeholder clip; the song's source gets its clip when a song loads.
+            if (c is AudioSource source && owner + "." + name != "ControllerSongs.audioSource") source.clip = AudioClip.Create(name, 44100, 1, 44100, false);
             // Audio.Node puts itself under its `parent` when it starts: the node that holds it.
             if (c is Telretor.Audio.Node audioNode)
                 for (var up = parent.transform; up != null && !audioNode.parent; up = up.parent) audioNode.parent = up.GetComponent<Node>();

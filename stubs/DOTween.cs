@@ -80,7 +80,7 @@ namespace DG.Tweening
             while (!killed && !complete)
             {
                 float local = to - completedLoops * duration;
-                if (local < duration) { Show(local); return; }
+                if (local < duration && to < full) { Show(local); return; }
                 Show(duration);
                 if (killed) return;
                 completedLoops++;

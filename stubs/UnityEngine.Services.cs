@@ -248,7 +248,8 @@ namespace UnityEngine
             else if (url.StartsWith("http://") || url.StartsWith("https://"))
             {
                 Uri uri = new Uri(url);
-                if (serverRoot == null) failure = "404";
+                if (Application.internetReachability == NetworkReachability.NotReachable) failure = "Cannot resolve destination host";
+                else if (serverRoot == null) failure = "404";
                 else path = Path.Combine(serverRoot, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
             }
             else path = url;

@@ -1,6 +1,8 @@
 // Issue 5: a lost level, revived, closed to the finish screen, and offline through the promotion screen.
 using System;
+using System.Linq;
 using Telretor;
+using Telretor.Application.Entities;
 using Xunit;
 using State = Telretor.Application.Controller.State;
 
@@ -58,6 +60,27 @@ public class LoseTests : GameTest
         shown = driver.Show();
         Assert.Contains("finish/texts/score: " + controller.counter.values.score.current + "\n", shown);
         Assert.Contains("finish/best/text: " + controller.counter.values.score.best + "\n", shown);
+    }
+
+    [Fact]
+    public void SpikeHitLosesAfterAOneSecondWait()
+    {
+        Start();
+        driver.Tap("menu/buttons/start");
+        driver.Wait(0.5);
+        // A spike on the third plate, set as the generator sets one; the ball lands on the second plate, then on the spike.
+        var plate = controller.elements.plate.GetElements().OfType<Plate>().First(p => p.states.create && p.index == 2);
+        var spike = controller.elements.obstacle.Create();
+        Node_Misc.SetParent(spike, plate, decorations: false);
+        Node_Position.SetPosition(spike, 1, 0, 0);
+        PlayTests.Steer(driver, () => controller.character.currentPlate && Landed() == 1);
+        PlayTests.Steer(driver, () => controller.character.gameOver, aside: spike.transform.position.x - plate.transform.position.x, seconds: 2);
+        Assert.Equal(Character.FailType.Spike, controller.character.failType);
+        Assert.Equal(State.GAME, controller.state);
+        driver.Wait(0.9);
+        Assert.Equal(State.GAME, controller.state);
+        driver.Wait(0.2);
+        Assert.Equal(State.LOSE, controller.state);
     }
 
     [Fact]

@@ -53,6 +53,33 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void StoreSoundsPlayWithSoundOnAndNotWhenSwitchedOff()
+    {
+        Start();
+        string Sounds() => driver.Show().Split('\n').Single(l => l.StartsWith("sounds playing:")).Substring(15).Trim();
+        driver.Tap("controller/screens/menu/buttons/store");
+        driver.Wait(1);
+        Assert.True(TapItem(2002));
+        Assert.Equal("selected", Sounds());
+        driver.Wait(1.5);
+        Assert.True(TapItem(2004));
+        Assert.Equal("error", Sounds());
+
+        Assert.True(driver.Tap("store/buttons/close"));
+        driver.Wait(1.5);
+        Assert.True(driver.Tap("menu/buttons/more"));
+        driver.Wait(1.5);
+        Assert.True(driver.Tap("more/buttons/sound"));
+        Assert.True(driver.Tap("more/buttons/close"));
+        driver.Wait(1.5);
+        driver.Tap("controller/screens/menu/buttons/store");
+        driver.Wait(1);
+        Assert.True(TapItem(2001));
+        Assert.True(TapItem(2004));
+        Assert.Equal("", Sounds());
+    }
+
+    [Fact]
     public void CountsOwnedAndLockedByTypeAndCategory()
     {
         Start();

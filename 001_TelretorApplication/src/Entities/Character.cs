@@ -82,7 +82,7 @@ namespace Telretor.Application.Entities
 
       controller.StopTweens();
       controller.Sequence(
-         Delay(1f),
+         controller.Delay(1f),
          controller.Finish(() =>
          {
            node.SetParent(null);
