@@ -4,12 +4,8 @@ using UnityEngine;
 
 public static class BetterStreamingAssets
 {
-    static string root;
-
-    public static void Initialize() { root = Application.streamingAssetsPath; }
-
     public static bool FileExists(string path)
     {
-        return File.Exists(Path.Combine(root ?? Application.streamingAssetsPath, path.TrimStart('/')));
+        return File.Exists(Path.Combine(Application.streamingAssetsPath, path.TrimStart('/')));
     }
 }

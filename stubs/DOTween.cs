@@ -17,13 +17,12 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
+        Linear, InSine, OutSine, InOutSine, OutQuad, InCubic, OutCubic, InElastic, OutElastic, InOutBounce
     }
 
     public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
 
     public abstract class Tween
     {
@@ -395,11 +394,6 @@ namespace DG.Tweening
             if (t != null) t.paused = !t.paused;
         }
 
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && !t.killed;
-        }
-
         public static bool IsPlaying(this Tween t)
         {
             return t != null && !t.killed && !t.paused && !t.complete;
@@ -439,28 +433,10 @@ namespace DG.Tweening
                 case Ease.InSine: return 1 - MathF.Cos(x * PI / 2);
                 case Ease.OutSine: return MathF.Sin(x * PI / 2);
                 case Ease.InOutSine: return -0.5f * (MathF.Cos(PI * x) - 1);
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - 2 * (1 - x) * (1 - x);
                 case Ease.InCubic: return x * x * x;
                 case Ease.OutCubic: return 1 + (x - 1) * (x - 1) * (x - 1);
-                case Ease.InOutCubic: return x < 0.5f ? 4 * x * x * x : 1 + 4 * (x - 1) * (x - 1) * (x - 1);
-                case Ease.InBack: return x * x * ((amplitude + 1) * x - amplitude);
-                case Ease.OutBack: return (x - 1) * (x - 1) * ((amplitude + 1) * (x - 1) + amplitude) + 1;
-                case Ease.InOutBack:
-                {
-                    float s = amplitude * 1.525f, y = x * 2;
-                    return y < 1 ? 0.5f * y * y * ((s + 1) * y - s) : 0.5f * ((y - 2) * (y - 2) * ((s + 1) * (y - 2) + s) + 2);
-                }
                 case Ease.InElastic: return x <= 0 ? 0 : x >= 1 ? 1 : -Elastic(x - 1, duration, amplitude, period, 0.3f) * MathF.Pow(2, 10 * (x - 1));
                 case Ease.OutElastic: return x <= 0 ? 0 : x >= 1 ? 1 : Elastic(x, duration, amplitude, period, 0.3f) * MathF.Pow(2, -10 * x) + 1;
-                case Ease.InOutElastic:
-                {
-                    if (x <= 0 || x >= 1) return x <= 0 ? 0 : 1;
-                    float y = x * 2 - 1, e = Elastic(y, duration, amplitude, period, 0.45f);
-                    return y < 0 ? -0.5f * e * MathF.Pow(2, 10 * y) : 0.5f * e * MathF.Pow(2, -10 * y) + 1;
-                }
-                case Ease.InBounce: return 1 - Bounce(1 - x);
-                case Ease.OutBounce: return Bounce(x);
                 case Ease.InOutBounce: return x < 0.5f ? 0.5f * (1 - Bounce(1 - 2 * x)) : 0.5f * Bounce(2 * x - 1) + 0.5f;
                 default: return -x * (x - 2); // OutQuad, DOTween's default
             }
@@ -665,11 +641,6 @@ namespace DG.Tweening
         public static int DOPause(this Component target)
         {
             return DOTween.Each(t => t.target == (object)target, t => t.Pause());
-        }
-
-        public static int DOPlay(this Component target)
-        {
-            return DOTween.Each(t => t.target == (object)target, t => t.Play());
         }
 
         public static int DOTogglePause(this Component target)

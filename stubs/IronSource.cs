@@ -52,7 +52,7 @@ public class IronSourceAgent
     public void showRewardedVideo()
     {
         Console.WriteLine("IronSource: rewarded video shown");
-        IronSourcePlacement placement = new IronSourcePlacement("DefaultRewardedVideo");
+        IronSourcePlacement placement = new IronSourcePlacement();
         IronSourceEvents.Raise(IronSourceEvents.onRewardedVideoAdOpenedEvent);
         IronSourceEvents.Raise(IronSourceEvents.onRewardedVideoAdStartedEvent);
         IronSourceEvents.Raise(IronSourceEvents.onRewardedVideoAdEndedEvent);
@@ -81,20 +81,14 @@ public static class IronSourceEvents
     }
 }
 
+// Never raised here: ads always load and show.
 public class IronSourceError
 {
-    readonly string description;
-
-    public IronSourceError(string description) { this.description = description; }
-
-    public string getDescription() { return description; }
+    public string getDescription() { return string.Empty; }
 }
 
 public class IronSourcePlacement
 {
-    public readonly string placementName;
-
-    public IronSourcePlacement(string placementName) { this.placementName = placementName; }
 }
 
 public class IronSourceSegment
@@ -115,6 +109,5 @@ public class IronSourceBannerSize
 
 public enum IronSourceBannerPosition
 {
-    TOP = 1,
     BOTTOM = 2
 }

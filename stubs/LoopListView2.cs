@@ -6,13 +6,10 @@ using UnityEngine;
 public class LoopListView2 : MonoBehaviour
 {
     public List<GameObject> prefabs = new List<GameObject>();
-    public Transform content;
 
     readonly List<LoopListViewItem2> shown = new List<LoopListViewItem2>();
 
     public int ShownItemCount { get { return shown.Count; } }
-
-    public int SnapTargetItemIndex { get; private set; }
 
     // No scrolling here: every item is shown.
     public void InitListView(int itemTotalCount, Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex)
@@ -23,7 +20,6 @@ public class LoopListView2 : MonoBehaviour
         {
             LoopListViewItem2 item = onGetItemByIndex(this, i);
             if (item == null) continue;
-            item.ItemIndex = i;
             shown.Add(item);
         }
     }
@@ -37,17 +33,17 @@ public class LoopListView2 : MonoBehaviour
     {
         GameObject prefab = prefabs.Find(p => p && p.name == itemPrefabName);
         if (prefab == null) return null;
-        GameObject go = Instantiate(prefab, content ? content : transform);
+        GameObject go = Instantiate(prefab, transform);
         go.SetActive(true);
         LoopListViewItem2 item = go.GetComponent<LoopListViewItem2>();
         if (!item) item = go.AddComponent<LoopListViewItem2>();
         return item;
     }
 
-    public void SetSnapTargetItemIndex(int itemIndex) { SnapTargetItemIndex = itemIndex; }
+    // Every item is shown, so there is nothing to snap to.
+    public void SetSnapTargetItemIndex(int itemIndex) { }
 }
 
 public class LoopListViewItem2 : MonoBehaviour
 {
-    public int ItemIndex { get; set; }
 }

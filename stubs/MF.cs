@@ -6,8 +6,6 @@ namespace MF
     public enum GradientType
     {
         Vertical,
-        Horizontal,
-        RadialAspectFitWidth,
         RadialAspectFitHeight
     }
 
@@ -16,12 +14,7 @@ namespace MF
         public Gradient Gradient { get; set; } = new Gradient();
         public GradientType GradientType { get; set; }
 
-        // The colours last drawn: the gradient's start and end (bottom and top, or centre and edge).
-        public Color[] colors = new Color[0];
-
-        public void SetDirty()
-        {
-            colors = new Color[] { Gradient.Evaluate(0), Gradient.Evaluate(1) };
-        }
+        // Nothing is drawn here.
+        public void SetDirty() { }
     }
 }

@@ -13,14 +13,12 @@ namespace UnityEngine
         public RenderTexture targetTexture;
         float? fixedAspect;
         public float aspect { get { return fixedAspect ?? (float)Screen.width / Screen.height; } set { fixedAspect = value; } }
-        public static Camera main { get { return Engine.Find(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
         public void Render() { }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
         public Material sharedMaterial;
         [System.NonSerialized] Material own;
         // The renderer's own copy of its material, made on first use (as Unity does).
@@ -33,7 +31,6 @@ namespace UnityEngine
             }
             set { sharedMaterial = own = value; }
         }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         protected virtual Vector3 LocalSize { get { return Vector3.zero; } }
         public Bounds bounds
         {
@@ -82,7 +79,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public bool HasProperty(string name) { return properties.ContainsKey(name); }
         public void SetColor(string name, Color value) { properties[name] = value; }
         public Color GetColor(string name) { return properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
         public void SetFloat(string name, float value) { properties[name] = value; }
@@ -125,7 +121,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
     }
 
     public class CanvasGroup : Behaviour
@@ -150,7 +145,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute;
+        public bool loop;
         [System.NonSerialized] float position;
         [System.NonSerialized] bool playing, paused;
 
@@ -160,7 +155,6 @@ namespace UnityEngine
         public void Stop() { playing = paused = false; position = 0f; }
         public void Pause() { if (playing) { playing = false; paused = true; } }
         public void UnPause() { if (paused) { playing = true; paused = false; } }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 
         // Real (unscaled) time, as audio keeps playing when the time scale is 0.
         internal void Advance(float dt)
@@ -176,7 +170,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         MinMaxGradient startColor = new MinMaxGradient(Color.white);
-        MinMaxCurve gravityModifier, startSpeed = new MinMaxCurve(5f), startLifetime = new MinMaxCurve(5f);
+        MinMaxCurve gravityModifier;
         float duration = 1f;
         bool looping;
         [System.NonSerialized] float elapsed;
@@ -211,8 +205,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
             public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value; } }
             public MinMaxCurve gravityModifier { get { return system.gravityModifier; } set { system.gravityModifier = value; } }
-            public MinMaxCurve startSpeed { get { return system.startSpeed; } set { system.startSpeed = value; } }
-            public MinMaxCurve startLifetime { get { return system.startLifetime; } set { system.startLifetime = value; } }
             public float duration { get { return system.duration; } set { system.duration = value; } }
             public bool loop { get { return system.looping; } set { system.looping = value; } }
         }

@@ -20,7 +20,6 @@ namespace UnityEngine
             get { return this is Component c ? c.gameObject?.name : objectName; }
             set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
         }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return id; }
@@ -55,8 +54,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj) Engine.pendingDestroy.Add((obj, Time.time + t)); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type) { return Engine.Find(type, false).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -91,7 +88,6 @@ namespace UnityEngine
             active = value;
             Engine.Sync(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         internal void Attach(Component c)
         {
@@ -168,7 +164,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(o => !o.destroyed && o.tag == tag && o.activeInHierarchy); }
     }
 
     public class Component : Object
@@ -176,7 +171,6 @@ namespace UnityEngine
         [NonSerialized] public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
@@ -227,8 +221,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
@@ -271,15 +263,6 @@ namespace UnityEngine
             foreach (Transform c in children) c.parentTransform = other;
         }
 
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // Finds a child by name, or by a path of names ("a/b"), inactive children included.
         public Transform Find(string path)
@@ -293,16 +276,10 @@ namespace UnityEngine
             return t;
         }
 
-        public void Translate(Vector3 translation) { position += translation; }
         public void Rotate(Vector3 eulers) { localEuler += eulers; }
         public void Rotate(float x, float y, float z) { localEuler += new Vector3(x, y, z); }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Vector3 k = axis.normalized, v = position - point;
-            float r = angle * Mathf.Deg2Rad, cos = Mathf.Cos(r), sin = Mathf.Sin(r);
-            position = point + v * cos + Vector3.Cross(k, v) * sin + k * (Vector3.Dot(k, v) * (1f - cos));
-            localEuler += k * angle;
-        }
+        // The caller turns about its own position, so only the angles change.
+        public void RotateAround(Vector3 point, Vector3 axis, float angle) { localEuler += axis * angle; }
     }
 
     public class RectTransform : Transform
@@ -525,7 +502,6 @@ namespace UnityEngine
                     pendingDestroy.Remove(p);
                     DestroyNow(p.obj);
                 }
-            Input.EndFrame();
         }
 
         public static void Run(float seconds, float deltaTime = 1f / 60f)

@@ -5,25 +5,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic, detectCollisions = true;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        public bool useGravity = true, isKinematic;
     }
 
     public class Rigidbody2D : Component
@@ -69,8 +54,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Rigidbody rigidbody;
-        public Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -95,13 +78,12 @@ namespace UnityEngine
             {
                 if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                if (rb.drag > 0f) rb.velocity *= 1f / (1f + rb.drag * dt);
                 rb.transform.position += rb.velocity * dt;
                 rb.transform.localEulerAngles += rb.angularVelocity * (Mathf.Rad2Deg * dt);
             }
 
             Collider[] colliders = Engine.components.OfType<Collider>()
-                .Where(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy && (c.attachedRigidbody == null || c.attachedRigidbody.detectCollisions)).ToArray();
+                .Where(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy).ToArray();
             HashSet<Collider> live = new HashSet<Collider>(colliders);
             contacts.RemoveWhere(p => !live.Contains(p.Item1) || !live.Contains(p.Item2));
             List<(Collider, Collider)> began = new List<(Collider, Collider)>();
@@ -153,10 +135,7 @@ namespace UnityEngine
         {
             object arg = other;
             if (!self.isTrigger && !other.isTrigger)
-            {
-                Rigidbody a = self.attachedRigidbody, b = other.attachedRigidbody;
-                arg = new Collision { collider = other, rigidbody = b, relativeVelocity = (b != null ? b.velocity : Vector3.zero) - (a != null ? a.velocity : Vector3.zero) };
-            }
+                arg = new Collision { collider = other };
             string message = arg is Collision ? "OnCollisionEnter" : "OnTriggerEnter";
             Engine.SendToObject(self.gameObject, message, arg);
             Rigidbody body = self.attachedRigidbody;

@@ -35,17 +35,13 @@ namespace UnityEngine
     // The host sets the pointer: mousePosition in pixels and SetMouseButton(0, true/false).
     public static class Input
     {
-        static readonly bool[] held = new bool[3], last = new bool[3];
+        static readonly bool[] held = new bool[3];
         public static Vector3 mousePosition { get; set; }
         public static void SetMouseButton(int button, bool down) { held[button] = down; }
         public static bool GetMouseButton(int button) { return held[button]; }
-        public static bool GetMouseButtonDown(int button) { return held[button] && !last[button]; }
-        public static bool GetMouseButtonUp(int button) { return !held[button] && last[button]; }
-        internal static void EndFrame() { Array.Copy(held, last, 3); }
         internal static void Reset()
         {
             Array.Clear(held);
-            Array.Clear(last);
             mousePosition = Vector3.zero;
         }
     }
@@ -60,9 +56,6 @@ namespace UnityEngine
         public static bool logEnabled = true;
         public static void Log(object message) { if (logEnabled) Console.Out.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { if (logEnabled) Console.Error.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { if (logEnabled) Console.Error.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { if (logEnabled) Console.Error.WriteLine("Exception: " + exception); }
@@ -70,15 +63,12 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
 
     // Paths are settable by the host; the folders are created when set.
     public static class Application
     {
         static string persistent, cache;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version = "1.0";
         public static string identifier = "com.telretor.application";
@@ -93,7 +83,6 @@ namespace UnityEngine
             temporaryCachePath = Path.Combine(root, "cache");
         }
         public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
-        public static void Quit() { Console.Out.WriteLine("Quit"); }
     }
 
     public class TextAsset : Object
@@ -179,10 +168,6 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions(options) { WriteIndented = prettyPrint });
-        }
     }
 
     // Kept in <persistentDataPath>/playerprefs.json, written on every change; read again when the path changes or on Reload().
@@ -219,9 +204,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { DeleteQuiet(key); Data.ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { DeleteQuiet(key); Data.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { DeleteQuiet(key); Data.strings[key] = value; Save(); }
         public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { DeleteQuiet(key); Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
         static void DeleteQuiet(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
     }
@@ -281,8 +264,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8f) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
@@ -317,13 +298,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.SceneManagement
-{
-    public struct Scene { public string name; }
-    public static class SceneManager { public static Scene GetActiveScene() { return new Scene { name = "Main" }; } }
-}
-
-namespace UnityEngine.Networking
-{
-    public static class UnityWebRequest { public static string EscapeURL(string s) { return Uri.EscapeDataString(s); } }
-}

@@ -2,7 +2,6 @@
 // (pointer handler interfaces and event data) and UnityEngine.Events (UnityEvent, UnityAction).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -10,30 +9,15 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    // Runtime listeners (AddListener) are not copied by Instantiate; persistent ones (the inspector's bindings,
-    // added with AddPersistentListener) are, with their target pointed at the copy.
+    // Runtime listeners (AddListener); Instantiate does not copy them.
     [Serializable]
     public class UnityEvent
     {
-        [Serializable]
-        public class PersistentCall
-        {
-            public Object target;
-            public string methodName;
-        }
-        [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void AddPersistentListener(Object target, string methodName) { persistentCalls.Add(new PersistentCall { target = target, methodName = methodName }); }
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
         public void Invoke()
         {
-            foreach (PersistentCall call in persistentCalls.ToArray())
-                if (call.target)
-                    call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(call.target, null);
             foreach (UnityAction listener in listeners.ToArray()) listener();
         }
     }
@@ -62,8 +46,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position, pressPosition;
-        public int pointerId, clickCount;
+        public Vector2 position;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public PointerEventData() : base(null) { }
     }
@@ -110,10 +93,8 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData eventData) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
     }
+
 }

@@ -4,7 +4,6 @@ using Telretor;
 using Telretor.Application.Misc;
 using Telretor.Platform;
 using UnityEngine;
-using UnityEngine.Networking;
 namespace Telretor.Application.Popups
 {
     public class Process : Popup
