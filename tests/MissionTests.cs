@@ -23,23 +23,12 @@ public class MissionTests : GameTest
         Start();
     }
 
-    // Starts the level from the menu or the finish screen and plays it to its end, holding the pointer
-    // and keeping the ball over the next plate; calls watch every frame.
+    // Starts the level from the menu or the finish screen and steers it to its end; calls watch every frame.
     void Play(string start, Action watch = null)
     {
         Assert.True(driver.Tap(start));
         driver.Wait(1);
-        var ball = controller.character;
-        float x = ball.GetPositionX();
-        driver.Hold(0.5);
-        for (int i = 0; i < 60 * 60 && (controller.state == State.GAME || controller.state == State.PREPARE); i++)
-        {
-            int next = ball.currentPlate ? ball.currentPlate.index + 1 : 0;
-            var plate = controller.elements.plate.GetElements().OfType<Plate>().FirstOrDefault(p => p && p.states.create && p.index == next);
-            if (plate) driver.Move(0.5 + (plate.GetPositionX() - x) / controller.control.GetSpace());
-            else driver.Frame();
-            watch?.Invoke();
-        }
+        PlayTests.Steer(driver, () => { watch?.Invoke(); return controller.state == State.COMPLETE; });
         driver.Release();
         Assert.Equal(State.COMPLETE, controller.state);
         driver.Wait(3);

@@ -12,25 +12,11 @@ public class SongTests : GameTest
     // What `show` prints after "path:" (a visible text, or the popups that are up).
     string Label(string path) => driver.Show().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(path + ":")).Select(l => l.Substring(path.Length + 1).Trim()).FirstOrDefault();
 
-    // Starts a level and holds the pointer down, as a player does on the prepare screen.
+    // Starts a level from the menu.
     void Begin()
     {
         Assert.True(driver.Tap("controller/screens/menu/buttons/start"));
         driver.Wait(1);
-        driver.Hold(0.5);
-    }
-
-    // Drags so that the ball's x matches the next plate's x, until the level ends or `until` holds.
-    void Steer(Func<bool> until)
-    {
-        float x0 = controller.character.transform.position.x;
-        for (int f = 0; f < 3600 && !until() && (controller.state == Controller.State.PREPARE || controller.state == Controller.State.GAME); f++)
-        {
-            var current = controller.character.currentPlate;
-            int want = current ? current.index + 1 : 0;
-            var next = controller.elements.plate.GetElements().OfType<Plate>().FirstOrDefault(p => p && p.states.create && p.index == want);
-            driver.Move(next ? 0.5 + (next.transform.position.x - x0) / controller.control.GetSpace() : 0.5);
-        }
     }
 
     [Fact]
@@ -77,12 +63,12 @@ public class SongTests : GameTest
         var audio = controller.controllers.songs.audioSource;
         Begin();
         Assert.False(audio.isPlaying);
-        Steer(() => controller.character.currentPlate);
+        PlayTests.Steer(driver, () => controller.character.currentPlate);
         Assert.Equal(PlateType.BEGIN_STAGE, controller.character.currentPlate.platePosition.plateType);
         driver.Frame();
         Assert.True(audio.isPlaying);
         Assert.InRange(audio.time, 0f, 0.2f);
-        Steer(() => false);
+        PlayTests.Steer(driver, () => controller.state == Controller.State.COMPLETE);
         Assert.Equal(Controller.State.COMPLETE, controller.state);
         Assert.Equal(PlateType.END_STAGE, controller.character.currentPlate.platePosition.plateType);
         float at = audio.time;
@@ -98,7 +84,7 @@ public class SongTests : GameTest
         Assert.True(driver.Tap("controller/screens/more/buttons/close"));
         driver.Wait(1);
         Begin();
-        Steer(() => controller.character.currentPlate && controller.character.currentPlate.index >= 2);
+        PlayTests.Steer(driver, () => controller.character.currentPlate && controller.character.currentPlate.index >= 2);
         Assert.Equal(Controller.State.GAME, controller.state);
         Assert.False(audio.isPlaying);
     }

@@ -5,12 +5,10 @@ namespace Telretor.Application.Popups
     {
         public enum Type
         {
-            FIRST,
-            SECOND,
-            THIRD
+            FIRST
         }
 
-        public int[] amounts = { 50, 100, 150 };
+        public int[] amounts = { 50 };
 
         public virtual void Show(Type type)
         {

@@ -7,7 +7,6 @@ namespace Telretor.Application.Screens
         [Serializable]
         public struct Texts
         {
-            public Entities.Text title;
         }
     }
 }
