@@ -210,7 +210,7 @@ namespace UnityEngine
     }
 
     // Reads file://, jar:file://...!/assets/X (X under Application.streamingAssetsPath) and http(s)://host/path
-    // (as <serverRoot>/path; unset root or missing file: error "404"). Finishes a few frames after it is made.
+    // (as <serverRoot>/path; unset root or missing file: error "404"; no network: an error too). Finishes a few frames after it is made.
     public class WWW : IDisposable
     {
         public static string serverRoot;
