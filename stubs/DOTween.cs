@@ -435,17 +435,17 @@ namespace DG.Tweening
                 case Ease.InOutSine: return -0.5f * (MathF.Cos(PI * x) - 1);
                 case Ease.InCubic: return x * x * x;
                 case Ease.OutCubic: return 1 + (x - 1) * (x - 1) * (x - 1);
-                case Ease.InElastic: return x <= 0 ? 0 : x >= 1 ? 1 : -Elastic(x - 1, duration, amplitude, period, 0.3f) * MathF.Pow(2, 10 * (x - 1));
-                case Ease.OutElastic: return x <= 0 ? 0 : x >= 1 ? 1 : Elastic(x, duration, amplitude, period, 0.3f) * MathF.Pow(2, -10 * x) + 1;
+                case Ease.InElastic: return x <= 0 ? 0 : x >= 1 ? 1 : -Elastic(x - 1, duration, amplitude, period) * MathF.Pow(2, 10 * (x - 1));
+                case Ease.OutElastic: return x <= 0 ? 0 : x >= 1 ? 1 : Elastic(x, duration, amplitude, period) * MathF.Pow(2, -10 * x) + 1;
                 case Ease.InOutBounce: return x < 0.5f ? 0.5f * (1 - Bounce(1 - 2 * x)) : 0.5f * Bounce(2 * x - 1) + 0.5f;
                 default: return -x * (x - 2); // OutQuad, DOTween's default
             }
         }
 
-        // The sine part of the elastic eases; a period of 0 means a share of the duration.
-        static float Elastic(float x, float duration, float amplitude, float period, float share)
+        // The sine part of the elastic eases; a period of 0 means 0.3 of the duration.
+        static float Elastic(float x, float duration, float amplitude, float period)
         {
-            float p = period == 0 ? duration * share : period, s;
+            float p = period == 0 ? duration * 0.3f : period, s;
             if (amplitude < 1) { amplitude = 1; s = p / 4; }
             else s = p / (2 * PI) * MathF.Asin(1 / amplitude);
             return amplitude * MathF.Sin((x * duration - s) * (2 * PI) / p);

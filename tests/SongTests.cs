@@ -9,9 +9,6 @@ using Xunit;
 
 public class SongTests : GameTest
 {
-    // What `show` prints after "path:" (a visible text, or the popups that are up).
-    string Label(string path) => driver.Show().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(path + ":")).Select(l => l.Substring(path.Length + 1).Trim()).FirstOrDefault();
-
     // Starts a level from the menu.
     void Begin()
     {

@@ -56,14 +56,13 @@ public class StoreTests : GameTest
     public void StoreSoundsPlayWithSoundOnAndNotWhenSwitchedOff()
     {
         Start();
-        string Sounds() => driver.Show().Split('\n').Single(l => l.StartsWith("sounds playing:")).Substring(15).Trim();
         driver.Tap("controller/screens/menu/buttons/store");
         driver.Wait(1);
         Assert.True(TapItem(2002));
-        Assert.Equal("selected", Sounds());
+        Assert.Equal("selected", Label("sounds playing"));
         driver.Wait(1.5);
         Assert.True(TapItem(2004));
-        Assert.Equal("error", Sounds());
+        Assert.Equal("error", Label("sounds playing"));
 
         Assert.True(driver.Tap("store/buttons/close"));
         driver.Wait(1.5);
@@ -76,7 +75,7 @@ public class StoreTests : GameTest
         driver.Wait(1);
         Assert.True(TapItem(2001));
         Assert.True(TapItem(2004));
-        Assert.Equal("", Sounds());
+        Assert.Equal("", Label("sounds playing"));
     }
 
     [Fact]
