@@ -29,6 +29,8 @@ public class LoseTests : GameTest
         Assert.Equal(State.REVIVE, controller.state);
         var v = controller.counter.values;
         int score = v.score.current, progress = v.levelProgress.progress, fell = Landed();
+        // The completion text grows in after a second.
+        driver.Wait(1.7);
         var shown = driver.Show();
         Assert.Contains("revive/texts/score: " + score + "\n", shown);
         Assert.Contains("revive/texts/complete: " + 100 * progress / v.levelProgress.max + "%\n", shown);

@@ -98,6 +98,8 @@ public class RewardTests : GameTest
         Start();
         Func<Node> mark = () => controller.screens.menu.transform.Find("buttons/facebook").GetComponent<Telretor.Application.Misc.Buttons.Social>().background;
         Assert.True(mark().states.create);
+        // A quick second tap, before the mark has faded out, pays nothing more.
+        Assert.True(driver.Tap("menu/buttons/facebook"));
         Assert.True(driver.Tap("menu/buttons/facebook"));
         driver.Wait(1.5);
         Assert.Equal(50, Currency);

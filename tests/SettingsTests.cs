@@ -58,7 +58,7 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void LinksOpenTheirAddresses()
+    public void LinksOpenTheirAddresses_SwappedSongIsUnlocked()
     {
         Start();
         // The rate button is there after more than five games started.
@@ -77,6 +77,12 @@ public class SettingsTests : GameTest
         Assert.Contains("OpenURL: market://details?id=com.example.", printed);
         Assert.Contains("OpenURL: https://example.com/privacy" + System.Environment.NewLine, printed);
         Assert.Equal(6, printed.Split("OpenURL: ").Length - 1);
+
+        // A swapped song comes first and is the one unlocked.
+        File.WriteAllText(Path.Combine(dir, "data", "remote-config"), "swap_song_index=2\n");
+        Start();
+        var song = controller.controllers.songs.GetCurrentLevel();
+        Assert.Equal(("Song Three", "DEFAULT"), (song.title, song.unlockType));
     }
 
     [Fact]

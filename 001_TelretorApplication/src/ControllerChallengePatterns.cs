@@ -65,6 +65,7 @@ namespace Telretor.Application {
                     hasPoint = Math.Probably(50);
                     if (hasPoint) {
                         pointLength = Math.Random(2, platePositions.Count);
+                        pointCounter = 0;
                     }
                 }
             }

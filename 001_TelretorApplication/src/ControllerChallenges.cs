@@ -708,12 +708,12 @@ namespace Telretor.Application
 				    position.plateType = PlateType.STACK;
 				    position.actionType = PlateActionType.STATIC;
 				    position.decorationType = DecorationType.NONE;
+				    distanceMoveX = Math.Range(Math.Random((int)difficult + 2, (int)difficult + 3) * attribute.distanceX, -attribute.space.x/2, attribute.space.x/2);
 				    position.position = buildPosition();
 				    position.index = challengeStageData.indexCounter;
 				    position.distance = scaleSpace;
 				    position.duration = Math.Random(1.5f, 2.5f);
 				    position.delay = Math.Random(0.2f, 0.5f);
-				    distanceMoveX = Math.Random((int)difficult + 2, (int)difficult + 3) * attribute.distanceX;
 				    position.distanceMoveX = Math.Range(distanceMoveX, -attribute.space.x/2, attribute.space.x/2);
 
 				    if (i != 0 && i != plates - 1)

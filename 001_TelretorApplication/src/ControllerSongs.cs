@@ -99,7 +99,7 @@ namespace Telretor.Application
             if (indexChange != 0)
             {
                 List_Shuffle.Swap<SongData>(leves, 0, indexChange);
-                leves[indexChange].unlockType = "DEFAULT";
+                leves[0].unlockType = "DEFAULT";
             }
         }
 
@@ -121,6 +121,7 @@ namespace Telretor.Application
 			WWW w = new WWW(path);
 			yield return w;
 			audioSource.clip = w.GetAudioClip();
+			w.Dispose();
 			audioSource.tag = "music";
 			OnLoadSongFinish();
 		}

@@ -567,7 +567,7 @@ namespace Telretor.Application
                 return i[Math.Random(0, i.Count-1)];
             } else
             {
-                return ix[Math.Random(0, ix.Count-1)];
+                return ix.Count > 0 ? ix[Math.Random(0, ix.Count-1)] : 0;
             }
         }
         [Serializable, Beebyte.Obfuscator.Skip]
@@ -625,7 +625,7 @@ namespace Telretor.Application
                 {
                     return new Item[][]
                     {
-                        currency
+                        social, currency
                     };
                 }
             }

@@ -199,7 +199,8 @@ namespace Telretor.Application
         {
             Save();
             
-            Telretor.Platform.Tracker.CurrencyIncome.Send(CurrencyIncomeType.LEVEL,values.currency);
+            Telretor.Platform.Tracker.CurrencyIncome.Send(CurrencyIncomeType.LEVEL,values.currency - values.beginCurrency);
+            values.beginCurrency = values.currency;
 
             OnTimeFinish();
 
@@ -346,6 +347,10 @@ namespace Telretor.Application
                 values.currency = CryptoPlayerPrefs.GetInt(PrefKey.currency);
                 values.games = CryptoPlayerPrefs.GetInt(PrefKey.games);
                 values.level = CryptoPlayerPrefs.GetInt(PrefKey.level);
+                Storage.SetInt(PrefKey.best, values.score.best);
+                Storage.SetInt(PrefKey.currency, values.currency);
+                Storage.SetInt(PrefKey.games, values.games);
+                Storage.SetInt(PrefKey.level, values.level);
                 CryptoPlayerPrefs.DeleteAll();
             }
             else 

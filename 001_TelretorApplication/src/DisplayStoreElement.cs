@@ -48,7 +48,7 @@ namespace Telretor.Application
 								controller.screens.store.Hide(()=>{controller.ChangeState(Controller.State.NONE);});
 								controller.controllers.songs.DownloadSong(()=>{controller.popups.process.Hide();},null);
 							}
-							if (item.type == Item.Type.PLATE) 
+							else if (item.type == Item.Type.PLATE) 
 							{
 								controller.screens.store.Hide(()=>{controller.environment.Reset();controller.generator.Reset();controller.ChangeState(Controller.State.NONE);});
 							}

@@ -181,7 +181,7 @@ namespace Telretor.Application.Generators
             {
                 PlatePosition platePosition = CreatePlate(index++);
 
-                while (platePosition.actionType == PlateActionType.MOVE)
+                while (platePosition.actionType == PlateActionType.MOVE && index < GetTotalPlate())
                 {
                     platePosition = CreatePlate(index++);
                 }

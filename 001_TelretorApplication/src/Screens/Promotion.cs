@@ -60,12 +60,16 @@ namespace Telretor.Application.Screens
                 if(index >= 8)
                 {
                     index = 1;
-                    Storage.SetInt("promotion.index", 0);
+                    Storage.SetInt("promotion.index", index);
                     Storage.Save();
                 } else {
                     Storage.SetInt("promotion.index", index);
                     Storage.Save();
                 }
+            }
+            else
+            {
+                index = Storage.GetInt("promotion.index");
             }
 
             element1.Create();

@@ -103,7 +103,7 @@ namespace Telretor.Application.Screens
             Node_Scale.SetScale(texts.complete, 0d);
 
             texts.complete.Spawn(
-                texts.complete.Sequence(Tweener_Delay.Delay(score, 1d), Tweener_Scale.Scale(texts.complete, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                texts.complete.Sequence(Tweener_Delay.Delay(texts.complete, 1d), Tweener_Scale.Scale(texts.complete, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
             texts.complete.SetData(new int[]{ (int)(controller.counter.GetLevelProgress() * 100f) });

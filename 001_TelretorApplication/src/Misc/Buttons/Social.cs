@@ -56,8 +56,10 @@ namespace Telretor.Application.Misc.Buttons
         {
             base.OnPointerClick();
 
-            if (background.states.create)
+            if (background.states.create && !Storage.GetBool(index))
             { 
+                Storage.SetBool(index, true);
+
                 background.Spawn
                 (
                     background.Sequence
@@ -80,8 +82,6 @@ namespace Telretor.Application.Misc.Buttons
                     Delay(0.5),
                     Finish(() =>
                     {
-                        Storage.SetBool(index, true);
-
                         controller.popups.currency.promotion.Show(50);
 
                         Platform.Tracker.CurrencyIncome.Send(Platform.CurrencyIncomeType.FREE_CURRENCY, 50);

@@ -47,12 +47,12 @@ namespace Telretor.Application.Misc.Buttons
             base.OnDestroy();
         }
 
-        protected virtual void OnEnable()
+        protected virtual void OnStateEnable()
         {
             stateEnable.Create();
         }
 
-        protected virtual void OnDisable()
+        protected virtual void OnStateDisable()
         {
             stateDisable.Create();
         }
@@ -74,11 +74,11 @@ namespace Telretor.Application.Misc.Buttons
                 switch (this.state)
                 {
                     case State.ENABLE:
-                        OnEnable();
+                        OnStateEnable();
 
                         break;
                     case State.DISABLE:
-                        OnDisable();
+                        OnStateDisable();
 
                         break;
                 }
