@@ -127,7 +127,13 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-        public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default(T); }
+        // As in Unity, asking for a type that is neither a component nor an interface is an error.
+        public T GetComponent<T>()
+        {
+            if (!typeof(T).IsInterface && !typeof(Component).IsAssignableFrom(typeof(T))) throw new ArgumentException("GetComponent needs a Component or an interface, not " + typeof(T).Name);
+            foreach (Component c in components) if (c is T t) return t;
+            return default(T);
+        }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -143,10 +143,25 @@ public class LibraryTests : IDisposable
         Ad.Show(Ad.Type.INCENTIVIZED, ok => rewarded = ok);
         Assert.True(rewarded);
 
+        // A video closed before its end pays nothing, and the sound that the ad paused plays on.
+        Telretor.Audio.Music.state = Telretor.Audio.Music.State.ENABLE;
+        var source = Make<AudioSource>("sound");
+        source.clip = AudioClip.Create("sound", 44100, 1, 44100, false);
+        source.Play();
+        var reward = IronSourceEvents.onRewardedVideoAdRewardedEvent;
+        IronSourceEvents.onRewardedVideoAdRewardedEvent = null;
+        Ad.Show(Ad.Type.INCENTIVIZED, ok => rewarded = ok);
+        IronSourceEvents.onRewardedVideoAdRewardedEvent = reward;
+        Assert.False(rewarded);
+        Assert.True(source.isPlaying);
+
+        // The interstitial follows its own fetch setting, so a video fetch of NONE changes nothing.
         var shown = new System.Collections.Generic.List<bool>();
+        settings.ad.incentivized.fetch = Ad.FetchSettings.NONE;
         for (int i = 0; i < 3; i++) Ad.OnFinish(ok => shown.Add(ok));
         Assert.Equal(new[] { false, false, true }, shown);
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(source.isPlaying);
 
         Ad.Show(Ad.Type.BANNER);
         Assert.True(IronSource.Agent.bannerShown);

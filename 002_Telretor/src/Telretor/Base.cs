@@ -41,7 +41,7 @@ namespace Telretor
 			components.rigidBody = GetComponent<Rigidbody>();
 			components.rigidBody2d = GetComponent<Rigidbody2D>();
 			components.renderer = GetComponent<Renderer>();
-			components.material = GetComponent<Material>();
+			components.material = components.renderer ? components.renderer.material : null;
 			components.button = GetComponent<Button>();
 		}
 		public virtual Components GetComponents()

@@ -30,6 +30,11 @@ namespace Telretor
 				textures.Add(new RenderTexture(width, height, 24));
 			}
 		}
+		public void OnDestroy()
+		{
+			if (textures == null) return;
+			foreach (RenderTexture texture in textures) Destroy(texture);
+		}
 		public void Update()
 		{
 			if (!state)

@@ -40,14 +40,14 @@ namespace Telretor
     public static void SetWidth(this Node node, double width) {
       // SpriteRenderer.size is used only in Sliced or Tiled draw mode.
       if(node.GetComponents().spriteRenderer) node.GetComponents().spriteRenderer.size = new Vector2((float) width, node.GetComponents().spriteRenderer.size.y);
-      // sizeDelta equals the rect size only when the anchors meet at one point. With stretched
-      // anchors the current height is written as a delta.
-      if(node.GetComponents().rectTransform) node.GetComponents().rectTransform.sizeDelta = new Vector2((float) width, node.GetComponents().rectTransform.rect.height);
+      // sizeDelta equals the rect size only when the anchors meet at one point. The other axis
+      // keeps its own delta, so stretched anchors are left as they are.
+      if(node.GetComponents().rectTransform) node.GetComponents().rectTransform.sizeDelta = new Vector2((float) width, node.GetComponents().rectTransform.sizeDelta.y);
     }
 
     public static void SetHeight(this Node node, double height) {
       if(node.GetComponents().spriteRenderer) node.GetComponents().spriteRenderer.size = new Vector2(node.GetComponents().spriteRenderer.size.x, (float) height);
-      if(node.GetComponents().rectTransform) node.GetComponents().rectTransform.sizeDelta = new Vector2(node.GetComponents().rectTransform.rect.width, (float) height);
+      if(node.GetComponents().rectTransform) node.GetComponents().rectTransform.sizeDelta = new Vector2(node.GetComponents().rectTransform.sizeDelta.x, (float) height);
     }
   }
 }

@@ -18,7 +18,7 @@ namespace Telretor
         public static Tween Rotate(this Node node, double time, double rotation)
         {
             // Keeps the current x and y and sets only z, for flat 2D objects.
-            return Rotate(node, time, node.transform.localEulerAngles.x, node.transform.localEulerAngles.y, rotation);
+            return Rotate(node, time, node.transform.eulerAngles.x, node.transform.eulerAngles.y, rotation);
         }
 
         // http://dotween.demigiant.com/documentation.php

@@ -32,7 +32,7 @@ namespace Evvezo.Utils
 			{
 				float fps = accum / (float)frames;
 				sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
-				color = ((fps >= 30f) ? Color.green : ((!(fps > 10f)) ? Color.yellow : Color.red));
+				color = ((fps >= 30f) ? Color.green : ((!(fps > 10f)) ? Color.red : Color.yellow));
 				accum = 0f;
 				frames = 0;
 				yield return new WaitForSeconds(frequency);

@@ -212,6 +212,8 @@ namespace Telretor.Entities
 		protected virtual void OnSelect()
 		{
 			OnSelectAudio();
+			OnSelectSprites();
+			OnSelectScale();
 		}
 		protected virtual void OnPointerEnterAudio()
 		{

@@ -64,7 +64,7 @@ namespace Telretor.Entities
         public void SetData(params int[] parameters)
         {
             var label = this.parameter;
-            for (var index = 1; index < parameters.Length + 1; index++)
+            for (var index = parameters.Length; index > 0; index--)
             {
                 label = label.Replace(@"^" + index, parameters[index - 1].ToString());
             }
@@ -74,7 +74,7 @@ namespace Telretor.Entities
         public void SetData(params string[] parameters)
         {
             var label = this.parameter;
-            for (var index = 1; index < parameters.Length + 1; index++)
+            for (var index = parameters.Length; index > 0; index--)
             {
                 label = label.Replace(@"^" + index, parameters[index - 1]);
             }

@@ -201,8 +201,9 @@ namespace Telretor.Platform {
 					case InterstitialDisplaySettings.DYNAMIC:
 					case InterstitialDisplaySettings.STATIC:
 						if (AreInterstitialConditionsMet()) {
-							switch (Telretor.Settings.GetIncentivizedFetch()) {
+							switch (Telretor.Settings.GetInterstitialFetch()) {
 								case FetchSettings.NONE:
+									if (action != null) action(false);
 									break;
 								case FetchSettings.FETCH_STATIC:
 									Ad.counters.interstitial = 0;
@@ -473,7 +474,7 @@ namespace Telretor.Platform {
 						OnPause(true);
 					};
 					IronSourceEvents.onInterstitialAdClosedEvent += () => {
-						OnResume();
+						OnResume(true);
                         counters.lastInterstitialTime = Time.unscaledTime;
 					};
 					IronSourceEvents.onRewardedVideoAdOpenedEvent += () => {
@@ -482,8 +483,8 @@ namespace Telretor.Platform {
 						TrackCounter.OnCounter(CountType.pro_rad_imp);
 					};
 					IronSourceEvents.onRewardedVideoAdClosedEvent += () => {
-						OnResume();
-						OnIncentivizedSuccess();
+						OnResume(true);
+						OnIncentivizedError();
 					};
 					IronSourceEvents.onRewardedVideoAdClickedEvent += (IronSourcePlacement e) => {
 						Tracker.AdsEvents.Send(AdsEvent.videoads_click, rewardType.ToString());
