@@ -714,7 +714,7 @@ namespace Telretor.Application
 				    position.distance = scaleSpace;
 				    position.duration = Math.Random(1.5f, 2.5f);
 				    position.delay = Math.Random(0.2f, 0.5f);
-				    position.distanceMoveX = Math.Range(distanceMoveX, -attribute.space.x/2, attribute.space.x/2);
+				    position.distanceMoveX = distanceMoveX;
 
 				    if (i != 0 && i != plates - 1)
 				    {
