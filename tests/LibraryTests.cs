@@ -1,4 +1,4 @@
-// Library jobs (002_Telretor) on the engine stand-in, one short test each.
+// Library jobs (Telretor) on the engine stand-in, one short test each.
 using System;
 using System.IO;
 using System.Reflection;

@@ -258,6 +258,16 @@ namespace Telretor.Application.Screens
 		}
 		
 		[SkipRename]
+		public virtual void OnWheel()
+		{
+			Hide(delegate()
+			{
+				controller.ChangeState(Controller.State.WHEEL);
+			}
+			);
+		}
+		
+		[SkipRename]
 		public virtual void OnFacebook()
 		{
 			Media.OpenPublisherFacebook();

@@ -1,5 +1,4 @@
 using System;
-using Beebyte.Obfuscator;
 
 namespace Telretor.Application.Screens
 {
@@ -13,16 +12,6 @@ namespace Telretor.Application.Screens
 		[Serializable]
 		public struct Texts
 		{
-		}
-
-		[SkipRename]
-		public virtual void OnWheel()
-		{
-			Hide(delegate()
-			{
-				controller.ChangeState(Controller.State.WHEEL);
-			}
-			);
 		}
 	}
 }
