@@ -33,7 +33,7 @@ namespace Telretor.Application.Entities
 
     public FailType failType;
 
-    List<string> perfectString = new List<string>() { "brilliant", "fantastic", "great", "wonderful", "amazing", "superb", "awesome", "fabulous", "marvelous", "good", "perfect" };
+    List<string> perfectMessages = new List<string>() { "brilliant", "fantastic", "great", "wonderful", "amazing", "superb", "awesome", "fabulous", "marvelous", "good", "perfect" };
 
     [Header("Character settings ")]
     public bool gameOver;
@@ -43,9 +43,9 @@ namespace Telretor.Application.Entities
 
     string GetPerfectMessage()
     {
-      string text = perfectString[0];
-      perfectString.RemoveAt(0);
-      perfectString.Add(text);
+      string text = perfectMessages[0];
+      perfectMessages.RemoveAt(0);
+      perfectMessages.Add(text);
       return text;
     }
 
@@ -111,23 +111,23 @@ namespace Telretor.Application.Entities
 
       var plate = node.GetParent() as Plate;
 
-      var node2 = controller.elements.pointDecoration.Create();
-      node2.SetPosition(node.GetPosition());
-      node2.SetParent(plate);
-      node2.SetScale(0f);
-      node2.SetFade(1f);
-      node2.Sequence(
-          node2.Fade(0.5f, 0f)
+      var decoration = controller.elements.pointDecoration.Create();
+      decoration.SetPosition(node.GetPosition());
+      decoration.SetParent(plate);
+      decoration.SetScale(0f);
+      decoration.SetFade(1f);
+      decoration.Sequence(
+          decoration.Fade(0.5f, 0f)
       );
-      node2.Sequence(
-          node2.Scale(0.5f, 0.5f, 0.5f, 0.5f).SetEase(Ease.OutCubic)
+      decoration.Sequence(
+          decoration.Scale(0.5f, 0.5f, 0.5f, 0.5f).SetEase(Ease.OutCubic)
       );
 
-      if (true) {
+      {
         var text = controller.elements.plateDecoration.Create() as Telretor.Entities.Text;
         Vector3 vector = node.GetPosition();
         text.SetPosition(0,0,0);
-        text.SetPositionX((double)(controller.character.GetPositionX() - plate.GetPositionX()));
+        text.SetPositionX(controller.character.GetPositionX() - plate.GetPositionX());
         text.SetParent(plate);
         text.SetText(GetPerfectMessage() + "\n" + "+" + score);
         text.Spawn(
@@ -160,9 +160,9 @@ namespace Telretor.Application.Entities
     {
       var plate = node.GetParent() as Plate;
 
-      var node2 = controller.elements.colorDecoration.Create();
-      node2.SetPosition(node.GetPosition());
-      node2.SetParent(plate);
+      var decoration = controller.elements.colorDecoration.Create();
+      decoration.SetPosition(node.GetPosition());
+      decoration.SetParent(plate);
 
       node.Destroy();
 
@@ -202,7 +202,7 @@ namespace Telretor.Application.Entities
     {
       int score = 1 + controller.counter.values.level;
       var node = controller.elements.characterDecoration1.Create() as CharacterDecoration1;
-      node.SetPositionX((double)(controller.character.GetPositionX() - plate.GetPositionX()));
+      node.SetPositionX(controller.character.GetPositionX() - plate.GetPositionX());
       node.SetParent(plate);
       node.OnSplash();
 
@@ -211,7 +211,7 @@ namespace Telretor.Application.Entities
       {
         var text = controller.elements.plateDecoration.Create() as Telretor.Entities.Text;
         text.SetPosition(0,0,0);
-        text.SetPositionX((double)(controller.character.GetPositionX() - plate.GetPositionX()));
+        text.SetPositionX(controller.character.GetPositionX() - plate.GetPositionX());
         text.SetParent(plate);
         text.SetText("+" + score);
         text.Spawn(
@@ -299,7 +299,7 @@ namespace Telretor.Application.Entities
     {
       if (controller.state == Controller.State.GAME)
       {
-        SetVelocityZ((double)velocityZ);
+        SetVelocityZ(velocityZ);
       }
     }
 
@@ -364,11 +364,11 @@ namespace Telretor.Application.Entities
         Reset();
         currentPlate.SetPositionX(GetPositionX());
         currentPlate.isRevive = true;
-        var nextPlate = controller.elements.plate.GetElements().Find(obj => (obj as Plate).index == currentPlate.index + 1);
+        var nextPlate = controller.elements.plate.GetElements().Find(element => (element as Plate).index == currentPlate.index + 1);
         if (nextPlate) {
           nextPlate.StopTweens();
           if (Math.Abs(nextPlate.GetPositionX() - currentPlate.GetPositionX()) > 4f) {
-            nextPlate.SetPositionX((float)(currentPlate.GetPositionX() + 2f));
+            nextPlate.SetPositionX(currentPlate.GetPositionX() + 2f);
           }
         }
       }
@@ -391,7 +391,7 @@ namespace Telretor.Application.Entities
       if (pause.state)
         return;
 
-      if (gameOver == true)
+      if (gameOver)
         return;
 
       currentPlate = plate;
@@ -402,7 +402,7 @@ namespace Telretor.Application.Entities
       // Rotation
       rotation = 5f;
 
-      if (currentPlate.isRevive == true) {
+      if (currentPlate.isRevive) {
         controller.controllers.songs.Play();
       } else {
         switch (currentPlate.platePosition.plateType)
@@ -615,7 +615,7 @@ namespace Telretor.Application.Entities
     // UpdateRotation
     protected virtual void UpdateRotation()
     {
-      transform.RotateAround(transform.position, new Vector3(1f, 0f, 0f), (float)UnityEngine.Mathf.Max(0f, (float)rotation));
+      transform.RotateAround(transform.position, new Vector3(1f, 0f, 0f), UnityEngine.Mathf.Max(0f, (float)rotation));
     }
   }
 }

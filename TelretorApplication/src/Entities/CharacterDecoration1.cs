@@ -32,10 +32,10 @@ namespace Telretor.Application.Entities
     // OnSplash
     public void OnSplash()
     {
-      ParticleSystem.MainModule pm = splash.main;
-      pm.startColor = controller.environment.GetEffectColor();
-      ParticleSystem.MainModule pm1 = drop.main;
-      pm1.startColor = controller.environment.GetEffectColor();
+      ParticleSystem.MainModule splashMain = splash.main;
+      splashMain.startColor = controller.environment.GetEffectColor();
+      ParticleSystem.MainModule dropMain = drop.main;
+      dropMain.startColor = controller.environment.GetEffectColor();
 
       splash.Clear();
       splash.Play();

@@ -15,8 +15,8 @@ namespace Telretor.Application.Entities
     protected override void OnStart()
     {
       base.OnStart();
-      ParticleSystem.MainModule pm = drop.main;
-      minMaxCurve = pm.gravityModifier;
+      ParticleSystem.MainModule dropMain = drop.main;
+      minMaxCurve = dropMain.gravityModifier;
     }
 
     // OnCreate

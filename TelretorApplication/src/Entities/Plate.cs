@@ -65,15 +65,15 @@ namespace Telretor.Application
             }
 
             /// <summary>
-            /// The shape always takes s on X and Z. When anim is false, the plate itself starts at
+            /// The shape always takes s on X and Z. When skipAnimation is false, the plate itself starts at
             /// zero width and depth and tweens back to 1 over 0.25 seconds with a bounce ease.
             /// </summary>
-            public void SetScale(float s, bool anim = false)
+            public void SetScale(float s, bool skipAnimation = false)
             {              
                 shape.SetScaleX(s);
                 shape.SetScaleZ(s);
 
-                if (!anim)
+                if (!skipAnimation)
                 {
                     SetScaleX(0);
                     SetScaleZ(0);

@@ -17,7 +17,7 @@ namespace Telretor.Application.Misc
         public Text text;
 
         protected string id;
-        protected string name;
+        protected string applicationName;
         protected string bundle;
 
         protected override void OnCreate()
@@ -27,10 +27,10 @@ namespace Telretor.Application.Misc
             ControllerApplications.Structure.Application application = controller.controllers.applications.GetApplication();
 
             id = application.id;
-            name = application.name;
+            applicationName = application.name;
             bundle = application.bundle;
 
-            text.SetData(name);
+            text.SetData(applicationName);
             icon.ChangeSprite(Resources.Load(bundle, typeof(Sprite)) as Sprite);
         }
 

@@ -90,18 +90,18 @@ namespace Telretor.Application.Misc
 
         private void SetFontSize()
         {
-            int now = controller.counter.values.level;
+            int level = controller.counter.values.level;
             float size = 60;
 
-            if (now >= 100)
+            if (level >= 100)
             {
                 size = 50;
             }
-            if(now >= 1000)
+            if(level >= 1000)
             {
                 size = 40;
             }
-            if(now >= 10000)
+            if(level >= 10000)
             {
                 size = 30;
             }

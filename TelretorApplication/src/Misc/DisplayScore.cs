@@ -250,7 +250,7 @@ public class DisplaySkinElement : Telretor.Entities.Button
 	public virtual void Hide()
 	{
 		Sequence(
-			Tweener_Scale.Scale(this, 0.2f, 00.0f));
+			Tweener_Scale.Scale(this, 0.2f, 0f));
 	}
 
 	protected override void OnDestroy()
@@ -281,13 +281,13 @@ public class DisplaySkinElement : Telretor.Entities.Button
 
 		item.index = controller.environment.index.plate;
 
-		int material = item.index - 2002;
-		int index = (controller.counter.values.plateIndex + 1) % controller.environment.GetCurrentSkin().plates;
-		string data = "Platform/" + item.index + "/" + index;
+		int skinIndex = item.index - 2002;
+		int plateIndex = (controller.counter.values.plateIndex + 1) % controller.environment.GetCurrentSkin().plates;
+		string texturePath = "Platform/" + item.index + "/" + plateIndex;
 
 		elements.plate.Create();
-		((Transform) elements.plate.transform).GetComponent<MeshFilter>().mesh = controller.environment.GetSkin(material).meshFilter.sharedMesh;
-		Node_Misc.SetTexture(elements.plate, data);
+		elements.plate.transform.GetComponent<MeshFilter>().mesh = controller.environment.GetSkin(skinIndex).meshFilter.sharedMesh;
+		Node_Misc.SetTexture(elements.plate, texturePath);
 
 		elements.plate.StopTweens();
 		Node_Rotation.SetRotation(elements.plate, -45f, -60f, 0f);

@@ -224,7 +224,7 @@ namespace Telretor.Application
 
             public virtual void OnUpdateData()
 			{
-				Destroy();
+				DestroyStatesAndElements();
 				switch(item.state)
 				{
 					case Item.State.SELECTED:
@@ -327,7 +327,7 @@ namespace Telretor.Application
 
 					case Item.State.LOCKED:
 					{
-						Destroy();
+						DestroyStatesAndElements();
 						switch(item.type)
 						{
 							case Item.Type.SONG:
@@ -485,20 +485,20 @@ namespace Telretor.Application
 									case Item.Type.PLATE:
 									{
 										elements.plate.Create(true);
-										var index = item.index - 2002;
+										var skinIndex = item.index - 2002;
 										var skinPlateIndex = controller.counter.values.plateIndex % controller.environment.GetCurrentSkin().plates;
 										var skinPlateName = "Platform/" + item.index + "/" + skinPlateIndex;
 										elements.plate.SetTexture(skinPlateName);
 										elements.plate.SetRotation(-45f,-10f,0f);
 										if(item.index == 2003 && controller.state == Controller.State.STORE)
 										{
-											var skin = controller.environment.GetSkin(index);
+											var skin = controller.environment.GetSkin(skinIndex);
 											if(controller.counter.values.colorCounter < skin.colorSchemes.Length)
 											{
 												elements.plate.SetColor(skin.colorSchemes[controller.counter.values.colorCounter].plate);
 											}
 										}
-										var skinTmp = controller.environment.GetSkin(index);
+										var skinTmp = controller.environment.GetSkin(skinIndex);
 										elements.plate.GetComponent<MeshFilter>().mesh = skinTmp.meshFilter.sharedMesh;
 									}
 									break;
@@ -548,7 +548,7 @@ namespace Telretor.Application
 									case Item.Type.PLATE:
 									{
 										elements.plate.Create(true);
-										var index = item.index - 2002;
+										var skinIndex = item.index - 2002;
 										var skinPlateIndex = controller.counter.values.plateIndex % controller.environment.GetCurrentSkin().plates;
 										var skinPlateName = "Platform/" + item.index + "/" + skinPlateIndex;
 										elements.plate.SetTexture(skinPlateName);
@@ -599,13 +599,13 @@ namespace Telretor.Application
 				return item;
 			}
 
-			protected virtual void ChangeState(Telretor.Application.Item.State state)
+			protected virtual void ChangeState(Item.State state)
 			{
 				item.ChangeState(controller,state);
                 controller.screens.store.OnUpdateData();
 			}
 
-			private void Destroy()
+			private void DestroyStatesAndElements()
 			{
 			    states.video.Destroy(true);
 			    states.flag.Destroy(true);

@@ -15,8 +15,7 @@ namespace Telretor.Application
             {
                 if(mItem.Count > 1)
                 {
-                    float size = Settings.GetDesignResolutionWidth();
-                    float step = size / 4f;
+                    float step = Settings.GetDesignResolutionWidth() / 4f;
                     var i = 0;
                     foreach (var item in mItem)
                     {
@@ -28,17 +27,17 @@ namespace Telretor.Application
             
             public void Clear()
             {
-                foreach(var i in mItem)
+                foreach(var element in mItem)
                 {
-                    i.Destroy(true);
+                    element.Destroy(true);
                 }
             }
 
             public void OnUpdateData()
             {
-                foreach(var i in mItem)
+                foreach(var element in mItem)
                 {
-                    i.OnUpdateData();
+                    element.OnUpdateData();
                 }
             }
         }

@@ -17,8 +17,7 @@ namespace Telretor.Application
             protected override void OnCreate()
             {
                 base.OnCreate();
-                float size = Settings.GetDesignResolutionWidth();
-                SetPositionX(size / 2f);
+                SetPositionX(Settings.GetDesignResolutionWidth() / 2f);
             }
 
             protected override void OnDestroy()

@@ -276,49 +276,49 @@ namespace Telretor.Application.Misc.Buttons
         protected virtual void ChangeTime()
         {
             int index = Storage.GetInt("present.index");
-            int def = 0;
+            int delay = 0;
 
             switch (index)
             {
                 case 0:
                     index++;
-                    def = Times.Minutes(5);
+                    delay = Times.Minutes(5);
 
                     break;
                 case 1:
                     index++;
-                    def = Times.Minutes(15);
+                    delay = Times.Minutes(15);
 
                     break;
                 case 2:
                     index++;
-                    def = Times.Minutes(30);
+                    delay = Times.Minutes(30);
 
                     break;
                 case 3:
                     index++;
-                    def = Times.Minutes(60);
+                    delay = Times.Minutes(60);
 
                     break;
                 case 4:
                     index++;
-                    def = Times.Minutes(15);
+                    delay = Times.Minutes(15);
 
                     break;
                 case 5:
                     index++;
-                    def = Times.Minutes(45);
+                    delay = Times.Minutes(45);
 
                     break;
                 case 6:
                     index = 1;
-                    def = Times.Minutes(60);
+                    delay = Times.Minutes(60);
 
                     break;
             }
 
             Storage.SetInt("present.time.current", Times.Now());
-            Storage.SetInt("present.time.elapsed", def);
+            Storage.SetInt("present.time.elapsed", delay);
             Storage.SetInt("present.index", index);
             Storage.Save();
         }
