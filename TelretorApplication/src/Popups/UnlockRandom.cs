@@ -63,7 +63,7 @@ namespace Telretor.Application.Popups
             }
         }
 
-        public virtual void ShowVideo(Item.Type type, Action action, Action action2)
+        public virtual void ShowVideo(Item.Type type, Action action, Action onAdFailed)
         {
             hideAction = action;
             index = controller.controllers.store.GetRandomIndex(type, Item.Category.VIDEO, false, true);
@@ -87,15 +87,15 @@ namespace Telretor.Application.Popups
                 }
                 else
                 {
-                    if(action2 != null)
+                    if(onAdFailed != null)
                     {
-                        action2();
+                        onAdFailed();
                     }
                 }
             },
             (bool state) =>
             {
-                if(state == true)
+                if(state)
                 {
                     controller.popups.process.Show(null);
                 }

@@ -99,26 +99,26 @@ namespace Telretor.Application.Screens
 
         public override bool CustomShow()
         {
-            controller.environment.background.Sequence(Tweener_Color.Fade(controller.environment.background, 0.5d, 1d));
+            controller.environment.background.Sequence(controller.environment.background.Fade(0.5d, 1d));
 
             Create();
             OnShow();
 
             background.Create();
 
-            Node_Color.SetFade(background, 1d);
-            Node_Position.SetPosition(background, controller.GetWidth(), 0d);
+            background.SetFade(1d);
+            background.SetPosition(controller.GetWidth(), 0d);
 
-            background.Sequence(Tweener_Move.Move(background, 1d, 0d, 0d, 0d).SetEase(Ease.OutElastic, 0f, 0.6f));
+            background.Sequence(background.Move(1d, 0d, 0d, 0d).SetEase(Ease.OutElastic, 0f, 0.6f));
 
             return true;
         }
 
         public override bool CustomHide()
         {
-            background.Spawn(background.Sequence(Tweener_Color.Fade(background, 0.5d, 0d)), background.Sequence(
-                Tweener_Move.Move(background, 1d, 0d, controller.GetHeight() + 400f, 0d).SetEase(Ease.OutElastic, 0f, 0.6f),
-                Tweener_Misc.Finish(background, () =>
+            background.Spawn(background.Sequence(background.Fade(0.5d, 0d)), background.Sequence(
+                background.Move(1d, 0d, controller.GetHeight() + 400f, 0d).SetEase(Ease.OutElastic, 0f, 0.6f),
+                background.Finish(() =>
                 {
                     Destroy();
                     OnHide();
@@ -127,7 +127,7 @@ namespace Telretor.Application.Screens
 
             buttons.close.SetInteractions(false);
             buttons.close.StopTweens();
-            buttons.close.Spawn(buttons.close.Sequence(Tweener_Move.MoveBy(buttons.close, 0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.close.Sequence(Tweener_Color.Fade(buttons.close, 0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
+            buttons.close.Spawn(buttons.close.Sequence(buttons.close.MoveBy(0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.close.Sequence(buttons.close.Fade(0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
 
             return true;
         }
@@ -135,19 +135,19 @@ namespace Telretor.Application.Screens
         public virtual void OnComplete()
         {
             background.Sequence(
-                Tweener_Delay.Delay(background, 3d),
-                Tweener_Move.Move(background, 1d, 0d, 100d, 0d).SetEase(Ease.OutElastic, 0f, 0.6f)
+                background.Delay(3d),
+                background.Move(1d, 0d, 100d, 0d).SetEase(Ease.OutElastic, 0f, 0.6f)
             );
 
             buttons.close.Create();
             
-            Node_Color.SetFade(buttons.close, 0d);
-            Node_Position.SetPosition(buttons.close, 0d, 100d);
+            buttons.close.SetFade(0d);
+            buttons.close.SetPosition(0d, 100d);
 
             buttons.close.SetInteractions(true);
             buttons.close.Spawn(
-                buttons.close.Sequence(Tweener_Delay.Delay(buttons.close, 3.25d), Tweener_Move.MoveBy(buttons.close, 0.6d, 0d, 200d).SetEase(Ease.OutElastic, 0f, 0.6f)),
-                buttons.close.Sequence(Tweener_Delay.Delay(buttons.close, 3.25d), Tweener_Color.Fade(buttons.close, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                buttons.close.Sequence(buttons.close.Delay(3.25d), buttons.close.MoveBy(0.6d, 0d, 200d).SetEase(Ease.OutElastic, 0f, 0.6f)),
+                buttons.close.Sequence(buttons.close.Delay(3.25d), buttons.close.Fade(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
         }
 

@@ -67,93 +67,93 @@ namespace Telretor.Application.Screens
 
         public override bool CustomShow()
         {
-            controller.environment.background.Sequence(Tweener_Color.Fade(controller.environment.background, 0.25d, 0.8d));
+            controller.environment.background.Sequence(controller.environment.background.Fade(0.25d, 0.8d));
 
             Create();
             OnShow();
 
             Sound.Play(audio.revive);
 
-            float revive_progress = Telretor.Platform.Firebase.Parameters.GetFloat("revive_progress", 10.0f);
-            float revive_close_btn = Telretor.Platform.Firebase.Parameters.GetFloat("revive_btn_close_delay", 3.0f);
+            float progressTime = Telretor.Platform.Firebase.Parameters.GetFloat("revive_progress", 10.0f);
+            float closeButtonDelay = Telretor.Platform.Firebase.Parameters.GetFloat("revive_btn_close_delay", 3.0f);
 
             texts.score.Create();
 
-            texts.score.SetData(new int[]{ controller.counter.values.score.current });
+            texts.score.SetData(controller.counter.values.score.current);
 
-            Node_Color.SetFade(texts.score, 1d);
-            Node_Position.SetPosition(texts.score, 0d, -300d);
+            texts.score.SetFade(1d);
+            texts.score.SetPosition(0d, -300d);
 
             texts.score.Spawn(
-                texts.score.Sequence(Tweener_Delay.Delay(texts.score, 0d), Tweener_Move.MoveBy(texts.score, 0.6d, 0d, -200d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                texts.score.Sequence(texts.score.Delay(0d), texts.score.MoveBy(0.6d, 0d, -200d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
             texts.decoration.Create();
 
-            Node_Color.SetFade(texts.decoration, 1d);
-            Node_Scale.SetScale(texts.decoration, 0d);
+            texts.decoration.SetFade(1d);
+            texts.decoration.SetScale(0d);
 
             texts.decoration.Spawn(
-                texts.decoration.Sequence(Tweener_Delay.Delay(texts.decoration, 0.7d), Tweener_Scale.Scale(texts.decoration, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                texts.decoration.Sequence(texts.decoration.Delay(0.7d), texts.decoration.Scale(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
             texts.complete.Create();
 
-            Node_Color.SetFade(texts.complete, 1d);
-            Node_Scale.SetScale(texts.complete, 0d);
+            texts.complete.SetFade(1d);
+            texts.complete.SetScale(0d);
 
             texts.complete.Spawn(
-                texts.complete.Sequence(Tweener_Delay.Delay(texts.complete, 1d), Tweener_Scale.Scale(texts.complete, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                texts.complete.Sequence(texts.complete.Delay(1d), texts.complete.Scale(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
-            texts.complete.SetData(new int[]{ (int)(controller.counter.GetLevelProgress() * 100f) });
+            texts.complete.SetData((int)(controller.counter.GetLevelProgress() * 100f));
 
             score.Create();
 
-            Node_Color.SetFade(score, 0d);
-            Node_Position.SetPosition(score, 0d, -700d);
+            score.SetFade(0d);
+            score.SetPosition(0d, -700d);
 
             score.Spawn(
-                score.Sequence(Tweener_Delay.Delay(score, 0.5d), Tweener_Move.MoveBy(score, 0.6d, 0d, 50d).SetEase(Ease.OutElastic, 0f, 0.6f)),
-                score.Sequence(Tweener_Delay.Delay(score, 0.5d), Tweener_Color.Fade(score, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                score.Sequence(score.Delay(0.5d), score.MoveBy(0.6d, 0d, 50d).SetEase(Ease.OutElastic, 0f, 0.6f)),
+                score.Sequence(score.Delay(0.5d), score.Fade(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
             buttons.action.Create();
 
-            Node_Color.SetFade(buttons.action, 0d);
-            Node_Position.SetPosition(buttons.action, 0d, 350d);
+            buttons.action.SetFade(0d);
+            buttons.action.SetPosition(0d, 350d);
 
             buttons.action.SetInteractions(true);
             buttons.action.Spawn(
-                buttons.action.Sequence(Tweener_Delay.Delay(buttons.action, 1d), Tweener_Move.MoveBy(buttons.action, 0.6d, 0d, 200d).SetEase(Ease.OutElastic, 0f, 0.6f)),
-                buttons.action.Sequence(Tweener_Delay.Delay(buttons.action, 1d), Tweener_Color.Fade(buttons.action, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
+                buttons.action.Sequence(buttons.action.Delay(1d), buttons.action.MoveBy(0.6d, 0d, 200d).SetEase(Ease.OutElastic, 0f, 0.6f)),
+                buttons.action.Sequence(buttons.action.Delay(1d), buttons.action.Fade(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f))
             );
 
             buttons.close.Create();
 
-            Node_Color.SetFade(buttons.close, 0d);
-            Node_Position.SetPosition(buttons.close, 0d, 400d);
+            buttons.close.SetFade(0d);
+            buttons.close.SetPosition(0d, 400d);
 
             buttons.close.SetInteractions(false);
-            buttons.close.Spawn(buttons.close.Sequence(Tweener_Delay.Delay(buttons.close, revive_close_btn), Tweener_Color.Fade(buttons.close, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f), Tweener_Misc.Finish(buttons.close, () => {buttons.close.SetInteractions(true);})));
+            buttons.close.Spawn(buttons.close.Sequence(buttons.close.Delay(closeButtonDelay), buttons.close.Fade(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f), buttons.close.Finish(() => {buttons.close.SetInteractions(true);})));
             
             decoration1.Create();
 
-            Node_Color.SetFade(decoration1, 0d);
-            Node_Rotation.SetRotation(decoration1, 0d);
+            decoration1.SetFade(0d);
+            decoration1.SetRotation(0d);
 
             decoration1.Spawn(
-                decoration1.Sequence(Tweener_Delay.Delay(decoration1, 0.5), Tweener_Color.Fade(decoration1, 0.6d, 0.3d).SetEase(Ease.OutElastic, 0f, 0.6f)),
-                decoration1.Sequence(Tweener_Rotate.RotateBy(decoration1, 1d, 0d, 0d, 10d), Tweener_Misc.Loops(decoration1, LoopType.Incremental))
+                decoration1.Sequence(decoration1.Delay(0.5), decoration1.Fade(0.6d, 0.3d).SetEase(Ease.OutElastic, 0f, 0.6f)),
+                decoration1.Sequence(decoration1.RotateBy(1d, 0d, 0d, 10d), decoration1.Loops(LoopType.Incremental))
             );
 
             decoration2.Create();
 
-            Node_Color.SetFade(decoration2, 0d);
-            Node_Progress.SetProgress(decoration2, 1d);
+            decoration2.SetFade(0d);
+            decoration2.SetProgress(1d);
 
             decoration2.Spawn(
-                decoration2.Sequence(Tweener_Color.Fade(decoration2, 0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f), Tweener_Progress.Progress(decoration2, revive_progress, 0d), Tweener_Misc.Finish(decoration2, () =>
+                decoration2.Sequence(decoration2.Fade(0.6d, 1d).SetEase(Ease.OutElastic, 0f, 0.6f), decoration2.Progress(progressTime, 0d), decoration2.Finish(() =>
                 {
                     OnClose();
                 }))
@@ -165,28 +165,28 @@ namespace Telretor.Application.Screens
         public override bool CustomHide()
         {
             texts.decoration.StopTweens();
-            texts.decoration.Sequence(Tweener_Color.Fade(texts.decoration, 0.2d, 0d));
+            texts.decoration.Sequence(texts.decoration.Fade(0.2d, 0d));
 
             texts.complete.StopTweens();
-            texts.complete.Sequence(Tweener_Color.Fade(texts.complete, 0.2d, 0d));
+            texts.complete.Sequence(texts.complete.Fade(0.2d, 0d));
 
             decoration1.StopTweens();
-            decoration1.Sequence(Tweener_Color.Fade(decoration1, 0.2d, 0d));
+            decoration1.Sequence(decoration1.Fade(0.2d, 0d));
 
             decoration2.StopTweens();
-            decoration2.Sequence(Tweener_Color.Fade(decoration2, 0.2d, 0d));
+            decoration2.Sequence(decoration2.Fade(0.2d, 0d));
 
             buttons.close.SetInteractions(false);
             buttons.close.StopTweens();
-            buttons.close.Spawn(buttons.close.Sequence(Tweener_Delay.Delay(buttons.close, 0d), Tweener_Move.MoveBy(buttons.close, 0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.close.Sequence(Tweener_Delay.Delay(buttons.close, 0d), Tweener_Color.Fade(buttons.close, 0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
+            buttons.close.Spawn(buttons.close.Sequence(buttons.close.Delay(0d), buttons.close.MoveBy(0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.close.Sequence(buttons.close.Delay(0d), buttons.close.Fade(0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
 
             buttons.action.SetInteractions(false);
             buttons.action.StopTweens();
-            buttons.action.Spawn(buttons.action.Sequence(Tweener_Delay.Delay(buttons.action, 0.1d), Tweener_Move.MoveBy(buttons.action, 0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.action.Sequence(Tweener_Delay.Delay(buttons.action, 0.1d), Tweener_Color.Fade(buttons.action, 0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
+            buttons.action.Spawn(buttons.action.Sequence(buttons.action.Delay(0.1d), buttons.action.MoveBy(0.2d, 0d, -100d).SetEase(Ease.InElastic, 0f, 0.6f)), buttons.action.Sequence(buttons.action.Delay(0.1d), buttons.action.Fade(0.2d, 0d).SetEase(Ease.InElastic, 0f, 0.6f)));
 
             Sound.Stop(audio.revive);
 
-            this.Sequence(Tweener_Delay.Delay(this, 0.3d), Tweener_Misc.Finish(this, () =>
+            this.Sequence(this.Delay(0.3d), this.Finish(() =>
             {
                 Destroy();
                 OnHide();
@@ -208,11 +208,11 @@ namespace Telretor.Application.Screens
                     controller.environment.foreground.Create();
                     controller.environment.foreground.StopTweens();
 
-                    controller.environment.foreground.Sequence(Tweener_Color.Fade(controller.environment.foreground, 0.2d, 1d), Tweener_Misc.Finish(controller.environment.foreground, () =>
+                    controller.environment.foreground.Sequence(controller.environment.foreground.Fade(0.2d, 1d), controller.environment.foreground.Finish(() =>
                     {
                         Hide(() =>
                         {
-                            controller.environment.foreground.Sequence(Tweener_Color.Fade(controller.environment.foreground, 0.2d, 0d), Tweener_Misc.Finish(controller.environment.foreground, () =>
+                            controller.environment.foreground.Sequence(controller.environment.foreground.Fade(0.2d, 0d), controller.environment.foreground.Finish(() =>
                             {
                                 controller.environment.foreground.Destroy();
                             }));
@@ -222,17 +222,17 @@ namespace Telretor.Application.Screens
                             controller.Pause();
 
                             controller.environment.background.StopTweens();
-                            controller.environment.background.Sequence(Tweener_Color.Fade(controller.environment.background, 0.2d, 0.8d));
+                            controller.environment.background.Sequence(controller.environment.background.Fade(0.2d, 0.8d));
                         });
                     }));
                 } else {
                     buttons.action.Sequence(
-                        Tweener_Move.MoveBy(buttons.action, 0.1d, 10d, 0d).SetEase(Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.action, 0.1d, -20d, 0d).SetEase(Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.action, 0.1d, 20d, 0d).SetEase(Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.action, 0.1d, -10d, 0d).SetEase(Ease.InSine),
+                        buttons.action.MoveBy(0.1d, 10d, 0d).SetEase(Ease.InSine),
+                        buttons.action.MoveBy(0.1d, -20d, 0d).SetEase(Ease.InSine),
+                        buttons.action.MoveBy(0.1d, 20d, 0d).SetEase(Ease.InSine),
+                        buttons.action.MoveBy(0.1d, -10d, 0d).SetEase(Ease.InSine),
 
-                        Tweener_Misc.Finish(buttons.action, () =>
+                        buttons.action.Finish(() =>
                         {
                             OnClose();
                         })

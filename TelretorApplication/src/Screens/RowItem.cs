@@ -13,7 +13,7 @@ namespace Telretor.Application.Screens
     public class RowItem
     {
         public RowItemType type;
-        public Item.Category catagory;
+        public Item.Category category;
 
         public List<Item> items = new List<Item>();
     }

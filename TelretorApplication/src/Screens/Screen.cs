@@ -37,7 +37,7 @@ namespace Telretor.Application.Screens
 
         public virtual void Hide(double pause, Action action)
         {
-            this.Sequence(Tweener_Delay.Delay(this, pause), Tweener_Misc.Finish(this, () =>
+            this.Sequence(this.Delay(pause), this.Finish(() =>
             {
                 Hide(() =>
                 {

@@ -168,16 +168,16 @@ namespace Telretor.Application.Screens
             int count = this.tabs[this.tabIndex].listview.ShownItemCount;
             for(int i = 0; i < count; ++i)
             {
-                var obj = this.tabs[this.tabIndex].listview.GetShownItemByIndex(i);
-                if (obj != null)
+                var shownItem = this.tabs[this.tabIndex].listview.GetShownItemByIndex(i);
+                if (shownItem != null)
                 {
-                    var row = obj.GetComponent<DisplayStoreRow>();
+                    var row = shownItem.GetComponent<DisplayStoreRow>();
                     if (row != null)
                     {
                         row.OnUpdateData();
                     }
 
-                    var sep = obj.GetComponent<DisplayStoreSeparator>();
+                    var sep = shownItem.GetComponent<DisplayStoreSeparator>();
                     if (sep != null)
                     {
                         sep.OnUpdateData();
@@ -188,16 +188,16 @@ namespace Telretor.Application.Screens
 
         public int GetSelectIndex(int tabId)
         {
-            int[] id = new int[3];
-            id[0] = this.controller.environment.index.ball;
-            id[1] = this.controller.environment.index.plate;
-            id[2] = this.controller.environment.index.song;
+            int[] selectedIndexes = new int[3];
+            selectedIndexes[0] = this.controller.environment.index.ball;
+            selectedIndexes[1] = this.controller.environment.index.plate;
+            selectedIndexes[2] = this.controller.environment.index.song;
             for (int i = 0; i < this.dataItem[tabId].items.Count; ++i)
             {
                 var rowItem = this.dataItem[tabId].items[i];
                 foreach(var item in rowItem.items)
                 {
-                    if (item.index == id[tabId])
+                    if (item.index == selectedIndexes[tabId])
                     {
                         return i;
                     }
@@ -221,7 +221,7 @@ namespace Telretor.Application.Screens
                     {
                         rowItem = new RowItem();
                         rowItem.type = RowItemType.SEPARATOR;
-                        rowItem.catagory = (Item.Category)currentCategory;
+                        rowItem.category = (Item.Category)currentCategory;
                         this.dataItem[i].items.Add(rowItem);
                     }
 
@@ -282,7 +282,7 @@ namespace Telretor.Application.Screens
                 listViewItem = listView.NewListViewItem("reference.store.separator");
                 var sep = listViewItem.GetComponent<DisplayStoreSeparator>();
                 sep.Create();
-                sep.SetCategory(item.catagory);
+                sep.SetCategory(item.category);
                 sep.SetType((Item.Type)this.tabIndex+1);
             }
             return listViewItem;
