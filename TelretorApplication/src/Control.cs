@@ -84,18 +84,18 @@ namespace Telretor.Application
 
         public virtual void UpdateGame()
         {
-            bool state = controller.GetMouseState() && !controller.IsPause();
+            bool pressed = controller.GetMouseState() && !controller.IsPause();
 
-            if (state && !hold)
+            if (pressed && !hold)
             {
                 OnPress();
             }
-            else if (state)
+            else if (pressed)
             {
                 controller.character.SetPositionX(characterX + (controller.GetMousePosition().x - mouseX) / controller.GetWidth() * GetSpace());
             }
 
-            hold = state;
+            hold = pressed;
         }
 
         public virtual void UpdateMenu() { UpdateHold(); }

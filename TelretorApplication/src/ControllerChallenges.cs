@@ -231,8 +231,7 @@ namespace Telretor.Application
 		    public override Vector3 buildPosition()
 		    {
 				var scale = Math.Random(0.2f, 0.5f);
-			    var range = 4;
-			    var random = new Vector3(Math.Random(2, range) * attribute.scale.x, 0, 0);
+			    var random = new Vector3(Math.Random(2, 4) * attribute.scale.x, 0, 0);
 			    var dir = Math.Probably(50) ? -1 : 1;
 
 			    if(challengeStageData.position.x < -attribute.space.x + (random.x * scale))

@@ -78,17 +78,17 @@ namespace Telretor.Application
             // Create list of songs
             foreach(SongInfo song in songconfig.data)
             {
-                SongData t = new SongData();
-                t.id = song.ID;
-                t.title = song.Name;
-                t.url = "https://cdn.example/Songs/"+song.Path;
-                t.duration = song.Duration;
-                t.bpm = song.BMP;
-                t.filename = song.Path;
-                t.start = song.Starttime;
-                t.unlockType = song.UnlockType;
+                SongData songData = new SongData();
+                songData.id = song.ID;
+                songData.title = song.Name;
+                songData.url = "https://cdn.example/Songs/"+song.Path;
+                songData.duration = song.Duration;
+                songData.bpm = song.BMP;
+                songData.filename = song.Path;
+                songData.start = song.Starttime;
+                songData.unlockType = song.UnlockType;
 
-                leves.Add (t);
+                leves.Add (songData);
             }
 		}
 
@@ -118,10 +118,10 @@ namespace Telretor.Application
 
 		IEnumerator LoadEditorMode(string path)
 		{
-			WWW w = new WWW(path);
-			yield return w;
-			audioSource.clip = w.GetAudioClip();
-			w.Dispose();
+			WWW request = new WWW(path);
+			yield return request;
+			audioSource.clip = request.GetAudioClip();
+			request.Dispose();
 			audioSource.tag = "music";
 			OnLoadSongFinish();
 		}
@@ -129,8 +129,8 @@ namespace Telretor.Application
         {
 		}
 
-		System.Action action;
-		System.Action action2;
+		System.Action onLoadedDelayed;
+		System.Action onLoaded;
 		
 		public float timeLast = 0;
 		void OnLoadSongFinish ()
@@ -138,9 +138,9 @@ namespace Telretor.Application
             Reset();
 			if (controller.popups.process.states.create)
 			{
-                if (action2 != null) action2();
+                if (onLoaded != null) onLoaded();
                 Sequence(new Tween[]{ this.Delay(2), this.Finish(delegate {
-                    if (action != null) action();
+                    if (onLoadedDelayed != null) onLoadedDelayed();
                 })});
 			}
 			timeLast = GetCurrentLevel().start;
@@ -148,7 +148,6 @@ namespace Telretor.Application
 
 		void LoadSong ()
 		{
-			int id = GetCurrentLevel().id;
 			string urlEditor = "jar:file://" + UnityEngine.Application.dataPath + "!/assets/" + GetCurrentLevel().filename;
 
 			if (BetterStreamingAssets.FileExists(GetCurrentLevel().filename))
@@ -171,10 +170,10 @@ namespace Telretor.Application
         {
             OnLoadSongFinish();
         }
-		public void DownloadSong (System.Action action = null, System.Action action2 = null)
+		public void DownloadSong (System.Action onLoadedDelayed = null, System.Action onLoaded = null)
         {
-			this.action = action;
-            this.action2 = action2;
+			this.onLoadedDelayed = onLoadedDelayed;
+            this.onLoaded = onLoaded;
 			LoadSong();
 		}
 

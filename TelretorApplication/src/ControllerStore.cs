@@ -41,34 +41,34 @@ namespace Telretor.Application
             // Create list of songs
             foreach(SongInfo song in songconfig.data)
             {
-                Item t = new Item();
-                t.index = i++;
+                Item item = new Item();
+                item.index = i++;
 
-                t.type = Item.Type.SONG;
-                t.price = song.Value;
-                t.category = Item.Category.NONE;
-                t.name = song.Name;
+                item.type = Item.Type.SONG;
+                item.price = song.Value;
+                item.category = Item.Category.NONE;
+                item.name = song.Name;
 
                 if (song.UnlockType == "CURRENCY")
                 {
-                    t.category = Item.Category.CURRENCY;
+                    item.category = Item.Category.CURRENCY;
                 }
                 else if (song.UnlockType == "VIDEO")
                 {
-                    t.category = Item.Category.VIDEO;
-                    t.video = song.Value;
+                    item.category = Item.Category.VIDEO;
+                    item.video = song.Value;
                 }
 
-                if (t.category != Item.Category.NONE)
+                if (item.category != Item.Category.NONE)
                 {
-                    t.state = Item.State.LOCKED;
+                    item.state = Item.State.LOCKED;
                 }
                 if (i == 1)
                 {
-                    t.state = Item.State.SELECTED;
+                    item.state = Item.State.SELECTED;
                 }
 
-                items.Add(t);
+                items.Add(item);
             }
             structure.songs.currency = items.ToArray();
             ResetData();
@@ -103,7 +103,7 @@ namespace Telretor.Application
                 return null;
             }
         }
-        public virtual Item GetItemByIndex (Item.Type t, int i)
+        public virtual Item GetItemByIndex (Item.Type type, int index)
         {
             foreach(Item[][] types in GetTypes())
             {
@@ -111,7 +111,7 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (item.type == t && item.index == i)
+                        if (item.type == type && item.index == index)
                         {
                             return item;
                         }
@@ -120,9 +120,9 @@ namespace Telretor.Application
             }
             return null;
         }
-        public virtual int GetCurrencyItemsCount (Item.Type t, bool currency = false)
+        public virtual int GetCurrencyItemsCount (Item.Type type, bool currency = false)
         {
-            int c = 0;
+            int count = 0;
             if (GetTypes() == null) return 0;
 
             foreach(Item[][] types in GetTypes())
@@ -131,7 +131,7 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (t == Item.Type.ALL || item.type == t)
+                        if (type == Item.Type.ALL || item.type == type)
                         {
                             switch(item.action)
                             {
@@ -146,11 +146,11 @@ namespace Telretor.Application
                                                     {
                                                         if (controller.counter.values.currency >= item.price)
                                                         {
-                                                            c++;
+                                                            count++;
                                                         }
                                                     } else
                                                     {
-                                                        c++;
+                                                        count++;
                                                     }
                                                     break;
                                                 case Item.Category.MISSION:
@@ -160,11 +160,11 @@ namespace Telretor.Application
                                                         {
                                                             if (controller.counter.values.currency >= item.price)
                                                             {
-                                                                c++;
+                                                                count++;
                                                             }
                                                         } else
                                                         {
-                                                            c++;
+                                                            count++;
                                                         }
                                                     }
                                                     break;
@@ -178,42 +178,9 @@ namespace Telretor.Application
                 }
             }
 
-            return c;
+            return count;
         }
         public virtual int GetItemsCount ()
-        {
-            int c = 0;
-            foreach(Item[][] types in GetTypes())
-            {
-                foreach(Item[] items in types)
-                {
-                    foreach(Item item in items)
-                    {
-                        c++;
-                    }   
-                }
-            }
-            return c;
-        }
-        public virtual int GetItemsCount (Item.Type t)
-        {
-            int c = 0;
-            foreach(Item[][] types in GetTypes())
-            {
-                foreach(Item[] items in types)
-                {
-                    foreach(Item item in items)
-                    {
-                        if (item.type == t)
-                        {
-                            c++;
-                        }
-                    }
-                }
-            }
-            return c;
-        }
-        public virtual int GetItemsCount (Item.Type t, Item.Category c)
         {
             int count = 0;
             foreach(Item[][] types in GetTypes())
@@ -222,7 +189,40 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (item.type == t && item.category == c)
+                        count++;
+                    }   
+                }
+            }
+            return count;
+        }
+        public virtual int GetItemsCount (Item.Type type)
+        {
+            int count = 0;
+            foreach(Item[][] types in GetTypes())
+            {
+                foreach(Item[] items in types)
+                {
+                    foreach(Item item in items)
+                    {
+                        if (item.type == type)
+                        {
+                            count++;
+                        }
+                    }
+                }
+            }
+            return count;
+        }
+        public virtual int GetItemsCount (Item.Type type, Item.Category category)
+        {
+            int count = 0;
+            foreach(Item[][] types in GetTypes())
+            {
+                foreach(Item[] items in types)
+                {
+                    foreach(Item item in items)
+                    {
+                        if (item.type == type && item.category == category)
                         {
                             count++;
                         }
@@ -232,43 +232,7 @@ namespace Telretor.Application
 
             return count;
         }
-        public virtual int GetItemsCount(Item.Type t, bool state)
-        {
-            int c = 0;
-            if (structure == null) return 0;
-            foreach(Item[][] types in GetTypes())
-            {
-                foreach(Item[] items in types)
-                {
-                    foreach(Item item in items)
-                    {
-                        if (item.type == t)
-                        {
-                            if (state)
-                            {
-                                switch(item.state)
-                                {
-                                    case Item.State.NORMAL:
-                                    case Item.State.SELECTED:
-                                        c++;
-                                        break;
-                                }
-                            } else
-                            {
-                                switch(item.state)
-                                {
-                                    case Item.State.LOCKED:
-                                        c++;
-                                        break;
-                                }
-                            }
-                        }
-                    }
-                }
-            }
-            return c;
-        }
-        public virtual int GetItemsCount(Item.Type t, Item.Category c, bool state)
+        public virtual int GetItemsCount(Item.Type type, bool state)
         {
             int count = 0;
             if (structure == null) return 0;
@@ -278,11 +242,47 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (item.type == t)
+                        if (item.type == type)
                         {
                             if (state)
                             {
-                                if (item.category == c)
+                                switch(item.state)
+                                {
+                                    case Item.State.NORMAL:
+                                    case Item.State.SELECTED:
+                                        count++;
+                                        break;
+                                }
+                            } else
+                            {
+                                switch(item.state)
+                                {
+                                    case Item.State.LOCKED:
+                                        count++;
+                                        break;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return count;
+        }
+        public virtual int GetItemsCount(Item.Type type, Item.Category category, bool state)
+        {
+            int count = 0;
+            if (structure == null) return 0;
+            foreach(Item[][] types in GetTypes())
+            {
+                foreach(Item[] items in types)
+                {
+                    foreach(Item item in items)
+                    {
+                        if (item.type == type)
+                        {
+                            if (state)
+                            {
+                                if (item.category == category)
                                 {
                                     switch(item.state)
                                     {
@@ -295,7 +295,7 @@ namespace Telretor.Application
 
                             } else
                             {
-                                if (item.category == c)
+                                if (item.category == category)
                                 {
                                     switch(item.state)
                                     {
@@ -311,7 +311,7 @@ namespace Telretor.Application
             }
             return count;
         }
-        public virtual int GetCurrentIndex (Item.Type t)
+        public virtual int GetCurrentIndex (Item.Type type)
         {
             foreach(Item[][] types in GetTypes())
             {
@@ -319,7 +319,7 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (item.type == t)
+                        if (item.type == type)
                         {
                             switch(item.state)
                             {
@@ -335,8 +335,8 @@ namespace Telretor.Application
 
         public virtual int GetRandomIndex (Item.Type type, bool state = false, bool order = false)
         {
-            List<int> i = new List<int>();
-            List<int> ix = new List<int>();
+            List<int> unlocked = new List<int>();
+            List<int> locked = new List<int>();
 
             foreach(Item[][] types in GetTypes())
             {
@@ -356,7 +356,7 @@ namespace Telretor.Application
                             {
                                 case Item.State.NORMAL:
                                 case Item.State.SELECTED:
-                                    i.Add(item.index);
+                                    unlocked.Add(item.index);
                                     break;
                                 case Item.State.LOCKED:
                                     switch(item.action)
@@ -371,7 +371,7 @@ namespace Telretor.Application
                                     {
                                         case Item.Category.CURRENCY:
                                         case Item.Category.FLAG:
-                                            ix.Add(item.index);
+                                            locked.Add(item.index);
                                             break;
                                     }
                                     break;
@@ -383,37 +383,37 @@ namespace Telretor.Application
 
             if (state)
             {
-                if (i.Count > 0)
+                if (unlocked.Count > 0)
                 {
-                    if (order == true)
+                    if (order)
                     {
-                        i.Sort();
-                        return i[0];
+                        unlocked.Sort();
+                        return unlocked[0];
                     } else
                     {
-                        return i.Random();
+                        return unlocked.Random();
                     }
                 }
             } else
             {
-                if (ix.Count > 0)
+                if (locked.Count > 0)
                 {
-                    if (order == true)
+                    if (order)
                     {
-                        ix.Sort();
-                        return ix[0];
+                        locked.Sort();
+                        return locked[0];
                     } else
                     {
-                        return ix.Random();
+                        return locked.Random();
                     }
                 }
             }
 
             return 0;
         }
-        public virtual int GetVideoItemsCount (Item.Type t, bool currency = false)
+        public virtual int GetVideoItemsCount (Item.Type type, bool currency = false)
         {
-            int c = 0;
+            int count = 0;
             if (GetTypes() == null) return 0;
 
             foreach(Item[][] types in GetTypes())
@@ -422,7 +422,7 @@ namespace Telretor.Application
                 {
                     foreach(Item item in items)
                     {
-                        if (t == Item.Type.ALL || item.type == t)
+                        if (type == Item.Type.ALL || item.type == type)
                         {
                             switch(item.action)
                             {
@@ -437,11 +437,11 @@ namespace Telretor.Application
                                                     {
                                                         if (item.video > 0)
                                                         {
-                                                            c++;
+                                                            count++;
                                                         }
                                                     } else
                                                     {
-                                                        c++;
+                                                        count++;
                                                     }
                                                     break;
                                             }
@@ -454,12 +454,12 @@ namespace Telretor.Application
                 }
             }
 
-            return c;
+            return count;
         }
         public virtual int GetRandomIndex (Item.Type type, Item.Category categoryType, bool state = false, bool order = false)
         {
-            List<int> i = new List<int>();
-            List<int> ix = new List<int>();
+            List<int> unlocked = new List<int>();
+            List<int> locked = new List<int>();
           
             foreach(Item[][] types in GetTypes())
             {
@@ -479,7 +479,7 @@ namespace Telretor.Application
                             {
                                 case Item.State.NORMAL:
                                 case Item.State.SELECTED:
-                                    i.Add(item.index);
+                                    unlocked.Add(item.index);
                                     break;
                                 case Item.State.LOCKED:
                                     switch(item.action)
@@ -492,10 +492,7 @@ namespace Telretor.Application
 
                                     if (item.category == categoryType)
                                     {
-                                        ix.Add(item.index);
-                                    } else
-                                    {
-                                        continue;
+                                        locked.Add(item.index);
                                     }
                                     break;
                             }
@@ -506,28 +503,28 @@ namespace Telretor.Application
 
             if (state)
             {
-                if (i.Count > 0)
+                if (unlocked.Count > 0)
                 {
-                    if (order == true)
+                    if (order)
                     {
-                        i.Sort();
-                        return i[0];
+                        unlocked.Sort();
+                        return unlocked[0];
                     } else
                     {
-                        return i.Random();
+                        return unlocked.Random();
                     }
                 }
             } else
             {
-                if (ix.Count > 0)
+                if (locked.Count > 0)
                 {
-                    if (order == true)
+                    if (order)
                     {
-                        ix.Sort();
-                        return ix[0];
+                        locked.Sort();
+                        return locked[0];
                     } else
                     {
-                        return ix.Random();
+                        return locked.Random();
                     }
                 }
             }
@@ -536,10 +533,10 @@ namespace Telretor.Application
         }
         public virtual int GetRandomIndex(Item.Category category, bool state)
         {
-            List<int> i = new List<int>();
-            List<int> ix = new List<int>();
+            List<int> unlocked = new List<int>();
+            List<int> locked = new List<int>();
 
-            i.Add(0);
+            unlocked.Add(0);
             foreach(Item[][] types in GetTypes())
             {
                 foreach(Item[] items in types)
@@ -551,10 +548,10 @@ namespace Telretor.Application
                             switch(item.state)
                             {
                                 case Item.State.NORMAL:
-                                    i.Add(item.index);
+                                    unlocked.Add(item.index);
                                     break;
                                 case Item.State.LOCKED:
-                                    ix.Add(item.index);
+                                    locked.Add(item.index);
                                     break;
                             }
                         }
@@ -564,10 +561,10 @@ namespace Telretor.Application
 
             if (state)
             {
-                return i[Math.Random(0, i.Count-1)];
+                return unlocked[Math.Random(0, unlocked.Count-1)];
             } else
             {
-                return ix.Count > 0 ? ix[Math.Random(0, ix.Count-1)] : 0;
+                return locked.Count > 0 ? locked[Math.Random(0, locked.Count-1)] : 0;
             }
         }
         [Serializable, Beebyte.Obfuscator.Skip]

@@ -29,7 +29,7 @@ namespace Telretor.Application
         private int currency_start;
         public int StageMax = 3;
 
-        List<int> tmpL = new List<int>();
+        List<int> otherPlates = new List<int>();
 
         private class PrefKey
         {
@@ -166,9 +166,7 @@ namespace Telretor.Application
         }
         public virtual float GetLevelProgress()
         {
-            var value = 1f*controller.counter.values.levelProgress.progress/controller.counter.values.levelProgress.max;
-			
-            return value;
+            return 1f*controller.counter.values.levelProgress.progress/controller.counter.values.levelProgress.max;
         }
         public virtual void OnGame() {
 			
@@ -223,7 +221,7 @@ namespace Telretor.Application
             }
 
             if(values.score.update && values.level > 3)
-            Telretor.Platform.Services.UpdateLeaderboard(0,(long)values.score.best);
+            Telretor.Platform.Services.UpdateLeaderboard(0,values.score.best);
         }
 
         public virtual void OnRevive() { }
@@ -454,34 +452,34 @@ namespace Telretor.Application
 
         public virtual List<int> GetUnlockPlateList(int skinIndex)
         {
-            var l = new List<int>();
+            var unlocked = new List<int>();
 
             for(var i = 0; i < controller.environment.settings.skins[skinIndex].plates; i++)
             {
                 if(Storage.HasKey(string.Format(PrefKey.plateUnlock,skinIndex,i)))
-                    l.Add(i);
+                    unlocked.Add(i);
             }
 
-            return l;
+            return unlocked;
         }
 
         public virtual int GetRandomPlateUnlock()
         {
             var index = values.plateIndex;
-            tmpL.Clear();
-            var l = GetUnlockPlateList(controller.environment.GetSkinIndex());
-            if(l.Count > 0)
+            otherPlates.Clear();
+            var unlocked = GetUnlockPlateList(controller.environment.GetSkinIndex());
+            if(unlocked.Count > 0)
             {
-                foreach(var item in l)
+                foreach(var item in unlocked)
                 {
                     if(item != values.plateIndex)
-                    tmpL.Add(item);
+                    otherPlates.Add(item);
                 }
 
-                if(tmpL.Count > 0)
+                if(otherPlates.Count > 0)
                 {
-                    tmpL.Shuffle();
-                    index = tmpL.Random();
+                    otherPlates.Shuffle();
+                    index = otherPlates.Random();
                 }
             }
 
@@ -490,9 +488,7 @@ namespace Telretor.Application
 
         public virtual int GetUnlockPlateCount()
         {
-            var l = GetUnlockPlateList(controller.environment.GetSkinIndex());
-            
-            return l.Count;
+            return GetUnlockPlateList(controller.environment.GetSkinIndex()).Count;
         }
 
         public virtual void Save() 

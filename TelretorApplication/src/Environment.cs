@@ -291,9 +291,6 @@ namespace Telretor.Application
                 controller.control.OnGame();
                 controller.counter.OnGame();
             }
-            else
-            {
-            }
         }
 
         public virtual void OnFinish()
@@ -577,20 +574,12 @@ namespace Telretor.Application
         {
             // Background colour built from the background scheme: low saturation 0.2 and value
             // 0.7.
-            float hue = schemeBackground.hue;
-            float saturation = schemeBackground.saturation;
-            float value = schemeBackground.value;
-            
-            return Color.HSVToRGB(hue, saturation, value);
+            return Color.HSVToRGB(schemeBackground.hue, schemeBackground.saturation, schemeBackground.value);
         }
 
         public virtual Color GetColor()
         {
-            float hue = schemeElements.hue;
-            float saturation = schemeElements.saturation;
-            float value = schemeElements.value;
-            
-            return Color.HSVToRGB(hue, saturation, value);
+            return Color.HSVToRGB(schemeElements.hue, schemeElements.saturation, schemeElements.value);
         }
 
         /// <summary>
@@ -598,10 +587,7 @@ namespace Telretor.Application
         /// </summary>
         public virtual Color GetColor(float h)
         {
-            float saturation = schemeElements.saturation;
-            float value = schemeElements.value;
-
-            return Color.HSVToRGB(h, saturation, value);
+            return Color.HSVToRGB(h, schemeElements.saturation, schemeElements.value);
         }
 
         public virtual void UpdateIndexes()

@@ -32,9 +32,9 @@ namespace Telretor.Application
             if (Storage.HasKey(Key("video"))) video = Storage.GetInt(Key("video"));
         }
 
-        public void Save(bool x = true)
+        public void Save(bool saveState = true)
         {
-            if (x) Storage.SetInt(Key("state"), (int)state);
+            if (saveState) Storage.SetInt(Key("state"), (int)state);
             Storage.SetInt(Key("video"), video);
             Storage.Save();
         }

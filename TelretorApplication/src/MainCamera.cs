@@ -88,17 +88,17 @@ public class MainCamera : Telretor.Application.Entities.Entity
 
     if(controller.environment.IsColorSkin()) {
       var scheme = controller.environment.GetColorScheme();
-      var gck = new GradientColorKey(scheme.bgBottom, 0.0f);
-      var gck1 = new GradientColorKey(scheme.bgTop, 1.0f);
+      var bottomKey = new GradientColorKey(scheme.bgBottom, 0.0f);
+      var topKey = new GradientColorKey(scheme.bgTop, 1.0f);
 
-      background.Gradient.colorKeys = new GradientColorKey[]{gck, gck1};
+      background.Gradient.colorKeys = new GradientColorKey[]{bottomKey, topKey};
       background.GradientType = MF.GradientType.Vertical;
       background.SetDirty();
     } else {
       background.GradientType = MF.GradientType.RadialAspectFitHeight;
-      var gck = new GradientColorKey("#B46FD7".ToColor(), 0.0f);
-      var gck1 = new GradientColorKey("#7327A9".ToColor(), 1.0f);
-      background.Gradient.colorKeys = new GradientColorKey[]{gck, gck1};
+      var bottomKey = new GradientColorKey("#B46FD7".ToColor(), 0.0f);
+      var topKey = new GradientColorKey("#7327A9".ToColor(), 1.0f);
+      background.Gradient.colorKeys = new GradientColorKey[]{bottomKey, topKey};
     }
 
     background.SetDirty();

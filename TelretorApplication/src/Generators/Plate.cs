@@ -74,8 +74,7 @@ namespace Telretor.Application.Generators
             plate.Reset();
             plate.SetIndex(index);
 
-            SongData currentSong = controller.controllers.songs.GetCurrentLevel();
-            plate.duration = 60 / currentSong.bpm;
+            plate.duration = 60 / controller.controllers.songs.GetCurrentLevel().bpm;
 
             plate.platePosition = GetCurrentStage().platePositions[index];
 
@@ -89,41 +88,41 @@ namespace Telretor.Application.Generators
             switch (plate.platePosition.decorationType)
             {
                 case DecorationType.COIN:
-                    Node element = controller.elements.coin.Create();
+                    Node coinElement = controller.elements.coin.Create();
 
-                    Node_Misc.SetParent(element, plate, decorations: false);
-                    Node_Position.SetPosition(element, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.3f, 0);
+                    Node_Misc.SetParent(coinElement, plate, decorations: false);
+                    Node_Position.SetPosition(coinElement, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.3f, 0);
 
                     break;
                 case DecorationType.SPIKE:
-                    Node element_2 = controller.elements.obstacle.Create();
+                    Node obstacleElement = controller.elements.obstacle.Create();
 
-                    Node_Misc.SetParent(element_2, plate, decorations: false);
+                    Node_Misc.SetParent(obstacleElement, plate, decorations: false);
 
                     if (controller.counter.values.level < 11)
                     { 
-                        double[] arr = new double[] { -spaceX / 2 + 1.5, spaceX / 2 - 1.5 };
+                        double[] sides = new double[] { -spaceX / 2 + 1.5, spaceX / 2 - 1.5 };
 
-                        Node_Position.SetPosition(element_2, Array_Random.Random(arr) / spaceX, 0, 0);
+                        Node_Position.SetPosition(obstacleElement, Array_Random.Random(sides) / spaceX, 0, 0);
                     }
                     else
                     {
-                        Node_Position.SetPosition(element_2, Math.Random(-spaceX / 2 + 1.5, spaceX / 2 - 1.5) / spaceX, 0, 0);
+                        Node_Position.SetPosition(obstacleElement, Math.Random(-spaceX / 2 + 1.5, spaceX / 2 - 1.5) / spaceX, 0, 0);
                     }
 
                     break;
                 case DecorationType.COLOR:
-                    Node element_3 = controller.elements.color.Create();
+                    Node colorElement = controller.elements.color.Create();
 
-                    Node_Misc.SetParent(element_3, plate,decorations: false);
-                    Node_Position.SetPosition(element_3, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.1f, 0);
+                    Node_Misc.SetParent(colorElement, plate,decorations: false);
+                    Node_Position.SetPosition(colorElement, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.1f, 0);
 
                     break;
                 case DecorationType.POINT:
-                    Node element_4 = controller.elements.point.Create();
+                    Node pointElement = controller.elements.point.Create();
 
-                    Node_Misc.SetParent(element_4, plate,decorations: false);
-                    Node_Position.SetPosition(element_4, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.1f, 0);
+                    Node_Misc.SetParent(pointElement, plate,decorations: false);
+                    Node_Position.SetPosition(pointElement, Math.Random(-spaceX / 2 + 1.0, spaceX / 2 - 1.0) / spaceX, 0.1f, 0);
 
                     break;
             }
@@ -160,7 +159,6 @@ namespace Telretor.Application.Generators
 
             ChallengeAttribute attr = platePosition.pattern.attribute;
 
-            Ease ease = Ease.InOutSine;
 
             element.Sequence
             (
@@ -170,7 +168,7 @@ namespace Telretor.Application.Generators
                     platePosition.position.x + platePosition.distanceMoveX,
                     platePosition.position.y,
                     platePosition.position.z
-                ).SetEase(ease),
+                ).SetEase(Ease.InOutSine),
                 element.Loops(LoopType.Yoyo)
             );
         }
