@@ -42,9 +42,6 @@ namespace Telretor
 				return;
 			}
 			RenderTexture renderTexture = textures[0];
-			float aspect = GetComponent<Camera>().aspect;
-			Vector3 position = GetComponent<Camera>().transform.position;
-			Vector3 position2 = GetComponent<Camera>().transform.position;
 			GetComponent<Camera>().fieldOfView = 45f;
 			GetComponent<Camera>().targetTexture = renderTexture;
 			GetComponent<Camera>().Render();
@@ -92,7 +89,7 @@ namespace Telretor
 			RenderTexture renderTexture = textures[textures.Count - 1];
 			textures.Remove(renderTexture);
 			textures.Insert(0, renderTexture);
-			count = Math.Min(count += 1, size);
+			count = Math.Min(count + 1, size);
 		}
 	}
 	[RequireComponent(typeof(RawImage))]

@@ -13,8 +13,8 @@ namespace Telretor
     /// The flag is Unity's worldPositionStays. The default false keeps local values, so the node
     /// moves with its new parent.
     /// </summary>
-    public static void SetParent(this Node node, Node parent, bool transform = false) {
-      node.transform.SetParent(parent == null ? null : parent.transform, transform);
+    public static void SetParent(this Node node, Node parent, bool worldPositionStays = false) {
+      node.transform.SetParent(parent == null ? null : parent.transform, worldPositionStays);
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ namespace Telretor
         /// Dropping the current sequence makes the next helper call start a fresh one. The old one
         /// keeps playing and stays in the list.
         /// </summary>
-        public virtual Tween Sequence(params Tween[] sequences)
+        public virtual Tween Sequence(params Tween[] tweens)
         {
             // when we want to kill the sequence so the animation start from the begining
             sequence = null;
@@ -78,13 +78,13 @@ namespace Telretor
             // loop backwared to the previously playd one first
             for (var index = sequences.Count - 1; index >= 0; index--)
             {
-                if (true == reset) DestroySequence(sequences[index]);
+                if (reset) DestroySequence(sequences[index]);
                 else if (!"button.animation".Equals(sequences[index].id))
                 {
                     DestroySequence(sequences[index]);
                 }
             }
-            if (true == reset) DOTween.Kill(this, false);
+            if (reset) DOTween.Kill(this, false);
         }
         public virtual void PauseTweens()
         {
@@ -127,7 +127,7 @@ namespace Telretor
             // loop backwared to the previously playd one first
             for (var index = sequences.Count - 1; index >= 0; index--)
             {
-                if (name.Equals(sequences[index].id) && true == sequences[index].IsPlaying())
+                if (name.Equals(sequences[index].id) && sequences[index].IsPlaying())
                 {
                     return sequences[index];
                 }

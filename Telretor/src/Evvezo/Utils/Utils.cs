@@ -30,9 +30,9 @@ namespace Evvezo.Utils
 		{
 			for (;;)
 			{
-				float fps = accum / (float)frames;
+				float fps = accum / frames;
 				sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
-				color = ((fps >= 30f) ? Color.green : ((!(fps > 10f)) ? Color.red : Color.yellow));
+				color = ((fps >= 30f) ? Color.green : ((fps > 10f) ? Color.yellow : Color.red));
 				accum = 0f;
 				frames = 0;
 				yield return new WaitForSeconds(frequency);
@@ -48,15 +48,15 @@ namespace Evvezo.Utils
 					style.normal.textColor = Color.white;
 					style.alignment = TextAnchor.MiddleCenter;
 				}
-				GUI.color = ((!updateColor) ? Color.white : color);
+				GUI.color = (updateColor ? color : Color.white);
 				startRect = GUI.Window(0, startRect, DoMyWindow, string.Empty);
 			}
 		}
 		private void DoMyWindow(int windowID)
 		{
 			string text = string.Empty;
-			string text2 = sFPS + " FPS\n" + text;
-			GUI.Label(new Rect(0f, 0f, startRect.width, startRect.height), text2, style);
+			string label = sFPS + " FPS\n" + text;
+			GUI.Label(new Rect(0f, 0f, startRect.width, startRect.height), label, style);
 			if (allowDrag)
 			{
 				GUI.DragWindow(new Rect(0f, 0f, Screen.width, Screen.height));

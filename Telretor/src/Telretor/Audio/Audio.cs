@@ -16,7 +16,6 @@ namespace Telretor.Audio
 		public static State state = (State)Storage.GetInt("states.music");
 		public static void Play(AudioSource source, double volume = 1.0, double pitch = 1.0)
 		{
-			State state = Music.state;
 			if (state == State.ENABLE)
 			{
 				source.volume = (float)volume;
@@ -26,7 +25,6 @@ namespace Telretor.Audio
 		}
 		public static void Play(Node parent, AudioSource source)
 		{
-			State state = Music.state;
 			if (state == State.ENABLE)
 			{
 				source.transform.position = new Vector3(parent.transform.position.x, parent.transform.position.y, parent.transform.position.z);
@@ -39,7 +37,6 @@ namespace Telretor.Audio
 		}
 		public static void Fade(AudioSource source, double time, double start, double finish, Action<AudioSource> action)
 		{
-			State state = Music.state;
 			if (state == State.ENABLE)
 			{
 				if (!source.isPlaying)
@@ -62,22 +59,20 @@ namespace Telretor.Audio
 		public static void OnEnable()
 		{
 			state = State.ENABLE;
-			Object[] array = Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[];
-			Object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			Object[] sources = Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[];
+			for (int i = 0; i < sources.Length; i++)
 			{
-				AudioSource audioSource = (AudioSource)array2[i];
+				AudioSource audioSource = (AudioSource)sources[i];
 				audioSource.UnPause();
 			}
 		}
 		public static void OnDisable()
 		{
 			state = State.DISABLE;
-			Object[] array = Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[];
-			Object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			Object[] sources = Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[];
+			for (int i = 0; i < sources.Length; i++)
 			{
-				AudioSource audioSource = (AudioSource)array2[i];
+				AudioSource audioSource = (AudioSource)sources[i];
 				audioSource.Pause();
 			}
 		}
@@ -119,8 +114,7 @@ namespace Telretor.Audio
 		{
 			if (source != null)
 			{
-				State state = Sound.state;
-				if (state != 0)
+				if (state != State.ENABLE)
 				{
 					return;
 				}
@@ -137,7 +131,6 @@ namespace Telretor.Audio
 		}
 		public static void Play(Node parent, AudioSource source)
 		{
-			State state = Sound.state;
 			if (state == State.ENABLE)
 			{
 				source.transform.position = new Vector3(parent.transform.position.x, parent.transform.position.y, parent.transform.position.z);

@@ -9,30 +9,29 @@ namespace Telretor.Controllers
 		protected bool pause;
 		public virtual float GetWidth()
 		{
-			return (float)Screen.width;
+			return Screen.width;
 		}
 		public virtual float GetHeight()
 		{
-			return (float)Screen.height;
+			return Screen.height;
 		}
 		public virtual Vector2 GetMousePosition()
 		{
-			return (Vector2)Input.mousePosition;
+			return Input.mousePosition;
 		}
 		public virtual bool GetMouseState()
 		{
 			return Input.GetMouseButton(0);
 		}
-		public void SetPause(bool p)
+		public void SetPause(bool paused)
 		{
-			pause = p;
+			pause = paused;
 		}
 		public virtual Bounds GetCameraBounds()
 		{
-			float num = (float)Screen.width / (float)Screen.height;
-			float num2 = GetCamera().orthographicSize * 2f;
-			Bounds result = new Bounds(new Vector3(0f, 0f, 0f), new Vector3(num2 * num, num2, 0f));
-			return result;
+			float aspect = (float)Screen.width / (float)Screen.height;
+			float height = GetCamera().orthographicSize * 2f;
+			return new Bounds(new Vector3(0f, 0f, 0f), new Vector3(height * aspect, height, 0f));
 		}
 		public virtual Vector2 GetBoundsMax()
 		{

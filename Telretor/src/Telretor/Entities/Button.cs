@@ -217,56 +217,56 @@ namespace Telretor.Entities
 		}
 		protected virtual void OnPointerEnterAudio()
 		{
-			if ((bool)buttonAudio.onPointerEnter)
+			if (buttonAudio.onPointerEnter)
 			{
 				Sound.Play(buttonAudio.onPointerEnter);
 			}
 		}
 		protected virtual void OnPointerExitAudio()
 		{
-			if ((bool)buttonAudio.onPointerExit)
+			if (buttonAudio.onPointerExit)
 			{
 				Sound.Play(buttonAudio.onPointerExit);
 			}
 		}
 		protected virtual void OnPointerDownAudio()
 		{
-			if ((bool)buttonAudio.onPointerDown)
+			if (buttonAudio.onPointerDown)
 			{
 				Sound.Play(buttonAudio.onPointerDown);
 			}
 		}
 		protected virtual void OnPointerUpAudio()
 		{
-			if ((bool)buttonAudio.onPointerUp)
+			if (buttonAudio.onPointerUp)
 			{
 				Sound.Play(buttonAudio.onPointerUp);
 			}
 		}
 		protected virtual void OnPointerClickAudio()
 		{
-			if ((bool)buttonAudio.onPointerClick)
+			if (buttonAudio.onPointerClick)
 			{
 				Sound.Play(buttonAudio.onPointerClick);
 			}
 		}
 		protected virtual void OnSelectAudio()
 		{
-			if ((bool)buttonAudio.onSelect)
+			if (buttonAudio.onSelect)
 			{
 				Sound.Play(buttonAudio.onSelect);
 			}
 		}
 		protected virtual void OnPointerEnterSprites()
 		{
-			if ((bool)buttonSprites.onPointerEnter)
+			if (buttonSprites.onPointerEnter)
 			{
 				this.ChangeSprite(buttonSprites.onPointerEnter);
 			}
 		}
 		protected virtual void OnPointerExitSprites()
 		{
-			if ((bool)buttonSprites.onPointerExit)
+			if (buttonSprites.onPointerExit)
 			{
 				this.ChangeSprite(buttonSprites.onPointerExit);
 			}
@@ -277,14 +277,14 @@ namespace Telretor.Entities
 		}
 		protected virtual void OnPointerDownSprites()
 		{
-			if ((bool)buttonSprites.onPointerDown)
+			if (buttonSprites.onPointerDown)
 			{
 				this.ChangeSprite(buttonSprites.onPointerDown);
 			}
 		}
 		protected virtual void OnPointerUpSprites()
 		{
-			if ((bool)buttonSprites.onPointerUp)
+			if (buttonSprites.onPointerUp)
 			{
 				this.ChangeSprite(buttonSprites.onPointerUp);
 			}
@@ -295,14 +295,14 @@ namespace Telretor.Entities
 		}
 		protected virtual void OnPointerClickSprites()
 		{
-			if ((bool)buttonSprites.onPointerClick)
+			if (buttonSprites.onPointerClick)
 			{
 				this.ChangeSprite(buttonSprites.onPointerClick);
 			}
 		}
 		protected virtual void OnSelectSprites()
 		{
-			if ((bool)buttonSprites.onSelect)
+			if (buttonSprites.onSelect)
 			{
 				this.ChangeSprite(buttonSprites.onSelect);
 			}
@@ -381,22 +381,22 @@ namespace Telretor.Entities
 		}
 		protected virtual void OnInteractionsEnable()
 		{
-			if ((bool)buttonSprites.onEnabled)
+			if (buttonSprites.onEnabled)
 			{
 				this.ChangeSprite(buttonSprites.onEnabled);
 			}
-			if ((bool)GetComponents().button)
+			if (GetComponents().button)
 			{
 				GetComponents().button.interactable = true;
 			}
 		}
 		protected virtual void OnInteractionsDisable()
 		{
-			if ((bool)buttonSprites.onDisabled)
+			if (buttonSprites.onDisabled)
 			{
 				this.ChangeSprite(buttonSprites.onDisabled);
 			}
-			if ((bool)GetComponents().button)
+			if (GetComponents().button)
 			{
 				GetComponents().button.interactable = false;
 			}

@@ -22,10 +22,10 @@ namespace Telretor.Entities
         /// </summary>
         public void SetValue(string value)
         {
-            var elements = GetComponents().text;
-            if (elements)
+            var legacyText = GetComponents().text;
+            if (legacyText)
             {
-                elements.text = value;
+                legacyText.text = value;
 
             }
             var mesh = GetComponents().textMesh;

@@ -139,7 +139,7 @@ namespace Telretor.Platform {
 
 		public static RewardType rewardType;
 
-		public static void OnMenu(System.Action<bool> action = null, System.Action<bool> proccess = null) {
+		public static void OnMenu(System.Action<bool> action = null, System.Action<bool> process = null) {
 			switch (Telretor.Settings.GetPromotionDisplay()) {
 				case DisplaySettings.DISPLAY:
 					Fetch(Ad.Type.PROMOTION);
@@ -154,7 +154,7 @@ namespace Telretor.Platform {
 			}
 		}
 
-		public static void OnGame(System.Action<bool> action = null, System.Action<bool> proccess = null) {
+		public static void OnGame(System.Action<bool> action = null, System.Action<bool> process = null) {
 			switch (Telretor.Settings.GetPromotionDisplay()) {
 				case DisplaySettings.DISPLAY:
 					Hide(Ad.Type.PROMOTION);
@@ -168,7 +168,7 @@ namespace Telretor.Platform {
 			}
 		}
 
-		public static void OnFinish(System.Action<bool> action = null, System.Action<bool> proccess = null) {
+		public static void OnFinish(System.Action<bool> action = null, System.Action<bool> process = null) {
 			Ad.counters.interstitial += 1;
 			Ad.counters.square += 1;
 
@@ -207,7 +207,7 @@ namespace Telretor.Platform {
 									break;
 								case FetchSettings.FETCH_STATIC:
 									Ad.counters.interstitial = 0;
-									if (Available(Ad.Type.INTERSTITIAL)) Show(Ad.Type.INTERSTITIAL, action, proccess);
+									if (Available(Ad.Type.INTERSTITIAL)) Show(Ad.Type.INTERSTITIAL, action, process);
 									else {
 										Fetch(Ad.Type.INTERSTITIAL);
 										if (action != null) action(false);
@@ -215,7 +215,7 @@ namespace Telretor.Platform {
 									break;
 								case FetchSettings.FETCH_DYNAMIC:
 									Ad.counters.interstitial = 0;
-									Show(Ad.Type.INTERSTITIAL, action, proccess);
+									Show(Ad.Type.INTERSTITIAL, action, process);
 									break;
 							}
 						} else {
@@ -333,14 +333,14 @@ namespace Telretor.Platform {
 
 		private static void OnPause(bool audio = false) {
 			Time.timeScale = 0;
-			if (audio) foreach (AudioSource _instance in Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[]) _instance.Pause();
+			if (audio) foreach (AudioSource source in Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[]) source.Pause();
 		}
 
 		private static void OnResume(bool audio = false) {
 			Time.timeScale = 1;
             if (audio) {
 				if (Telretor.Audio.Music.state == Telretor.Audio.Music.State.ENABLE) {
-					foreach(AudioSource a in Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[]) a.UnPause();
+					foreach(AudioSource source in Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[]) source.UnPause();
 				}
 			}
 		}
@@ -544,9 +544,8 @@ namespace Telretor.Platform {
 			Storage.Save();
 		}
 
-		public static void Show(Ad.Type type, System.Action<bool> action = null, System.Action<bool> proccess = null) {
-			var _status = Internet.Status();
-			if (_status != Internet.Type.OFFLINE) {
+		public static void Show(Ad.Type type, System.Action<bool> action = null, System.Action<bool> process = null) {
+			if (Internet.Status() != Internet.Type.OFFLINE) {
 				switch (type) {
 					case Ad.Type.MEDIATIONS:
 						ShowMediations();
@@ -561,13 +560,13 @@ namespace Telretor.Platform {
 						if (state == State.ENABLE) ShowBanner(action);
 						break;
 					case Ad.Type.INTERSTITIAL:
-						if (state == State.ENABLE) ShowInterstitial(action, proccess);
+						if (state == State.ENABLE) ShowInterstitial(action, process);
 						break;
 					case Ad.Type.INCENTIVIZED:
-						ShowIncentivized(action, proccess);
+						ShowIncentivized(action, process);
 						break;
 					case Ad.Type.VIDEO:
-						if (state == State.ENABLE) ShowVideo(action, proccess);
+						if (state == State.ENABLE) ShowVideo(action, process);
 						break;
 				}
 			} else {
@@ -708,9 +707,9 @@ namespace Telretor.Platform {
 			}
 		}
 
-		private static void ShowInterstitial(System.Action<bool> action, System.Action<bool> proccess) {
+		private static void ShowInterstitial(System.Action<bool> action, System.Action<bool> process) {
 			Ad.actions.interstitial = action;
-			Ad.proccess.interstitial = proccess;
+			Ad.proccess.interstitial = process;
 
 			Tracker.AdsEvents.Send(AdsEvent.fullads_enter);
 
@@ -765,9 +764,9 @@ namespace Telretor.Platform {
 			}
 		}
 
-		private static void ShowIncentivized(System.Action<bool> action, System.Action<bool> proccess) {
+		private static void ShowIncentivized(System.Action<bool> action, System.Action<bool> process) {
 			Ad.actions.incentivized = action;
-			Ad.proccess.incentivized = proccess;
+			Ad.proccess.incentivized = process;
 
 			Tracker.AdsEvents.Send(AdsEvent.videoads_enter);
 
@@ -824,7 +823,7 @@ namespace Telretor.Platform {
 			}
 		}
 
-		private static void ShowVideo(System.Action<bool> action, System.Action<bool> proccess) {
+		private static void ShowVideo(System.Action<bool> action, System.Action<bool> process) {
 
 		}
 		private static void HideMediations() {
@@ -907,18 +906,15 @@ namespace Telretor.Platform {
 		}
 
 		private static bool IsPromotionAvailable() {
-			bool _available = false;
-			return _available;
+			return false;
 		}
 
 		private static bool IsSquareAvailable() {
-			bool _available = false;
-			return _available;
+			return false;
 		}
 
 		private static bool IsBannerAvailable() {
-			bool _available = false;
-			return _available;
+			return false;
 		}
 
 		private static bool IsInterstitialAvailable() {
@@ -942,8 +938,7 @@ namespace Telretor.Platform {
 		}
 
 		private static bool IsVideoAvailable() {
-			bool _available = false;
-			return _available;
+			return false;
 		}
 
 		private static void DisplayBanner() {
